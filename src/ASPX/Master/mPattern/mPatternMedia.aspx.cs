@@ -4,7 +4,6 @@ namespace PELMERIO.ASPX.Master.mPattern
 	using System.Web;
 	using System.Web.UI.WebControls;
 	using System.Web.UI.HtmlControls;
-	using Microsoft.Web.UI.WebControls;
 	using System.Data.OracleClient;
 
 	/// <summary>

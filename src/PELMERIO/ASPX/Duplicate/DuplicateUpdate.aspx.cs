@@ -10,7 +10,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using System.Data.OracleClient;
 using PELMERIO;
-using PELMERIO.ASPX.Geometric;
 
 namespace PELMERIO.ASPX.Duplicate
 {

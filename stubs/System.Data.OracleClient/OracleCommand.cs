@@ -1,0 +1,100 @@
+// Stand-in for Oracle's client and server: hands every call on to MariaDB through MySqlConnector.
+// OracleCommand: translates the Oracle SQL (OracleSql) and runs it on the connection's MariaDB session.
+using System;
+using System.Data;
+using MySqlConnector;
+
+namespace System.Data.OracleClient
+{
+	public sealed class OracleCommand : IDisposable
+	{
+		string commandText;
+		OracleConnection connection;
+		readonly OracleParameterCollection parameters = new OracleParameterCollection();
+
+		public OracleCommand()
+		{
+		}
+
+		public OracleCommand(string commandText)
+		{
+			this.commandText = commandText;
+		}
+
+		public OracleCommand(string commandText, OracleConnection connection)
+		{
+			this.commandText = commandText;
+			this.connection = connection;
+		}
+
+		public string CommandText
+		{
+			get { return commandText; }
+			set { commandText = value; }
+		}
+
+		public CommandType CommandType
+		{
+			get { return CommandType.Text; }
+			set
+			{
+				if (value != CommandType.Text)
+					throw new NotSupportedException("Only CommandType.Text is supported.");
+			}
+		}
+
+		public OracleConnection Connection
+		{
+			get { return connection; }
+			set { connection = value; }
+		}
+
+		public OracleParameterCollection Parameters
+		{
+			get { return parameters; }
+		}
+
+		public int ExecuteNonQuery()
+		{
+			using (MySqlCommand cmd = Build())
+				return cmd.ExecuteNonQuery();
+		}
+
+		public object ExecuteScalar()
+		{
+			using (MySqlCommand cmd = Build())
+			using (MySqlDataReader r = cmd.ExecuteReader())
+			{
+				if (!r.Read() || r.FieldCount == 0)
+					return null;
+				return OracleDataReader.ToOracle(r.GetValue(0));
+			}
+		}
+
+		public OracleDataReader ExecuteReader()
+		{
+			return ExecuteReader(CommandBehavior.Default);
+		}
+
+		public OracleDataReader ExecuteReader(CommandBehavior behavior)
+		{
+			using (MySqlCommand cmd = Build())
+			using (MySqlDataReader r = cmd.ExecuteReader())
+				return new OracleDataReader(r, behavior == CommandBehavior.CloseConnection ? connection : null);
+		}
+
+		public void Dispose()
+		{
+		}
+
+		internal MySqlCommand Build()
+		{
+			if (connection == null || connection.Inner == null)
+				throw new InvalidOperationException("The connection is not open.");
+			MySqlCommand cmd = new MySqlCommand(OracleSql.Translate(commandText), connection.Inner);
+			foreach (OracleParameter p in parameters)
+				cmd.Parameters.AddWithValue("@" + p.ParameterName.ToLowerInvariant(), p.BoundValue());
+			return cmd;
+		}
+	}
+}

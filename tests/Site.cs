@@ -1,0 +1,108 @@
+using System.Net;
+using System.Text;
+using MySqlConnector;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace PELMERIO.Tests
+{
+	// A browser's view of the started site: one cookie jar (the ASP.NET session) per instance.
+	public class Site
+	{
+		public static readonly string Root = Environment.GetEnvironmentVariable("PELMERIO_URL") ?? "http://127.0.0.1:8080/ASPX/";
+		public const string Db = "Server=127.0.0.1;Port=3306;Database=pelmerio;User ID=pelmerio;Password=pelmerio;AllowUserVariables=true";
+
+		readonly HttpClient m_client;
+		public HttpStatusCode Status;
+		public string Location;
+
+		public Site()
+		{
+			var handler = new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = false };
+			m_client = new HttpClient(handler) { BaseAddress = new Uri(Root), Timeout = TimeSpan.FromMinutes(3) };
+		}
+
+		// a site logged in as the seeded user
+		public static Site Admin()
+		{
+			var site = new Site();
+			site.Post("MainMenu.aspx", "UserID", "admin", "Password", "admin");
+			return site;
+		}
+
+		public string Get(string url) => Send(new HttpRequestMessage(HttpMethod.Get, url));
+
+		// fields: name, value, name, value ...
+		public string Post(string url, params string[] fields)
+		{
+			var pairs = new List<KeyValuePair<string, string>>();
+			for (int i = 0; i + 1 < fields.Length; i += 2)
+				pairs.Add(new KeyValuePair<string, string>(fields[i], fields[i + 1]));
+			return Send(new HttpRequestMessage(HttpMethod.Post, url) { Content = new FormUrlEncodedContent(pairs) });
+		}
+
+		string Send(HttpRequestMessage request)
+		{
+			var response = m_client.Send(request);
+			Status = response.StatusCode;
+			Location = response.Headers.Location?.ToString();
+			string body = response.Content.ReadAsStringAsync().Result;
+			if (Status == HttpStatusCode.InternalServerError)
+				throw new Exception(request.RequestUri + " failed:\n" + body);
+			return body;
+		}
+
+		public static int Exec(string sql, params object[] args)
+		{
+			using var conn = Open();
+			using var cmd = Command(conn, sql, args);
+			return cmd.ExecuteNonQuery();
+		}
+
+		public static object Scalar(string sql, params object[] args)
+		{
+			using var conn = Open();
+			using var cmd = Command(conn, sql, args);
+			return cmd.ExecuteScalar();
+		}
+
+		public static List<string[]> Rows(string sql, params object[] args)
+		{
+			var rows = new List<string[]>();
+			using var conn = Open();
+			using var cmd = Command(conn, sql, args);
+			using var dr = cmd.ExecuteReader();
+			while (dr.Read())
+			{
+				var row = new string[dr.FieldCount];
+				for (int i = 0; i < row.Length; i++)
+					row[i] = dr.IsDBNull(i) ? null : Convert.ToString(dr.GetValue(i)).Trim();
+				rows.Add(row);
+			}
+			return rows;
+		}
+
+		// a folder or file path that mSystemInfo names
+		public static string SystemInfo(string section, string entry) =>
+			(string)Scalar("select ValueString from mSystemInfo where SectionName=@p0 and EntryName=@p1", section, entry);
+
+		public static string ReadSjis(string path) =>
+			File.ReadAllText(path, CodePagesEncodingProvider.Instance.GetEncoding(932));
+
+		static MySqlConnection Open()
+		{
+			var conn = new MySqlConnection(Db);
+			conn.Open();
+			return conn;
+		}
+
+		static MySqlCommand Command(MySqlConnection conn, string sql, object[] args)
+		{
+			var cmd = new MySqlCommand(sql, conn);
+			for (int i = 0; i < args.Length; i++)
+				cmd.Parameters.AddWithValue("@p" + i, args[i]);
+			return cmd;
+		}
+	}
+}
