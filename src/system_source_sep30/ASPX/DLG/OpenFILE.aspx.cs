@@ -60,7 +60,7 @@ namespace PELMERIO.ASPX.DLG
 			string Line="";
 			try
 			{
-				System.IO.StreamReader sr = new System.IO.StreamReader(p_strFilePath,System.Text.Encoding.Default);
+				System.IO.StreamReader sr = new System.IO.StreamReader(p_strFilePath,System.Text.Encoding.GetEncoding("Shift_JIS"));
 				try
 				{
 					while((Line=sr.ReadLine())!=null)
@@ -86,7 +86,7 @@ namespace PELMERIO.ASPX.DLG
 		{
 			try
 			{
-				System.IO.StreamWriter sw = new System.IO.StreamWriter(m_strFilePath,false,System.Text.Encoding.Default); 
+				System.IO.StreamWriter sw = new System.IO.StreamWriter(m_strFilePath,false,System.Text.Encoding.GetEncoding("Shift_JIS")); 
 				try
 				{
 					sw.Write(p_strLine);
