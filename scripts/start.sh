@@ -84,6 +84,7 @@ http {
   types { text/html htm html; image/gif gif; text/css css; application/javascript js; }
   server {
     listen 127.0.0.1:$port;
+    charset utf-8;
     root $top/src;
     location ~ \.(htm|html|gif|css|js)$ { }
     location / {

@@ -1,0 +1,1 @@
+<%@ Page language="c#" Codebehind="PageEntry.aspx.cs" AutoEventWireup="false" Inherits="PELMERIO.ASPX.Schedule.PageEntry" %>
