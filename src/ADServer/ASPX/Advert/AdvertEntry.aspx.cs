@@ -137,6 +137,7 @@ namespace PELMERIO.ASPX.Advert
 							 " and SectionID=:SID " +
 							 " and EditionID=:EID " +
 							 " and PageID=:PID " +
+							 " and AdvertType='" + Constants.IDS_ADVERTTYPE_BOTTOM + "' " +
 							 "";
 						m_sqlCmd.CommandText = strSQL;
 						m_sqlCmd.Parameters.Clear();

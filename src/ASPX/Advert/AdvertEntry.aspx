@@ -1,0 +1,1 @@
+<%@ Page language="c#" Codebehind="AdvertEntry.aspx.cs" AutoEventWireup="false" Inherits="PELMERIO.ASPX.Advert.AdvertEntry" %>
