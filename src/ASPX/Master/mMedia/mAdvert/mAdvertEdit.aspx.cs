@@ -70,10 +70,10 @@ namespace PELMERIO.ASPX.Master.mMedia.mAdvert
 					m_strLocateName = Request["txtLocateName"];
 					m_strExternalID = Request["txtExternalID"];
 					m_nStages = Convert.ToByte ( Request["txtStages"] ) ;
-					m_nLeft = (int) ( Convert.ToDouble ( Request["txtLeft"] ) * 100 ) ;
-					m_nTop = (int) ( Convert.ToDouble ( Request["txtTop"] ) * 100 ) ;
-					m_nFrameTop = (int) ( Convert.ToDouble ( Request["txtFrameTop"] ) * 100 ) ;
-					m_nFrameHeight = (int) ( Convert.ToDouble ( Request["txtFrameHeight"] ) * 100 ) ;
+					m_nLeft = (int) Math.Round ( Convert.ToDouble ( Request["txtLeft"] ) * 100 ) ;
+					m_nTop = (int) Math.Round ( Convert.ToDouble ( Request["txtTop"] ) * 100 ) ;
+					m_nFrameTop = (int) Math.Round ( Convert.ToDouble ( Request["txtFrameTop"] ) * 100 ) ;
+					m_nFrameHeight = (int) Math.Round ( Convert.ToDouble ( Request["txtFrameHeight"] ) * 100 ) ;
 					m_strPageStyle = Request["PageStyle"];
 
 					m_sqlCmd.CommandText = "select count(LocateID) from mAdvertLocation " +

@@ -40,7 +40,7 @@ namespace PELMERIO.ASPX.Master.mRegion
 				" decode(nvl(t1.PressInterval,'00'),'01','日刊','02','週刊','03','月刊','不定期（特集）') PressInterval, " +
 				" nvl(t1.StageCount,0) StageCount,  count(t2.RegionID) RegionCount  " +
 				" from mMedia t1 ,mRegion t2  " +
-				" where t1.NewsID=:pNewsID  and t1.NewsID=t2.NewsID  and t1.MediaID=t2.MediaID  " +
+				" where t1.NewsID=:pNewsID  and t1.NewsID=t2.NewsID(+)  and t1.MediaID=t2.MediaID(+)  " +
 				" group by t1.MediaID,MediaName,PressInterval,StageCount  order by t1.MediaID ";
 			m_sqlCmd.CommandText = strSQL;
 			m_sqlDR = m_sqlCmd.ExecuteReader();
