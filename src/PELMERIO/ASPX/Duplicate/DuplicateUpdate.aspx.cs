@@ -537,7 +537,7 @@ namespace PELMERIO.ASPX.Duplicate
 				" where NewsID='" + m_strNewsID + "' "+
 				"    and MediaID='" + m_strMediaID + "' "+
 				"    and RegionID='" + p_strRegionID2 + "' "+
-				"    and NewsDate='" + m_strNewsDate + "' "+
+				"    and NewsDate='" + p_dtNewsDate.ToShortDateString() + "' "+
 				"    and SectionID='" + m_strSectionID + "' "+
 				"    and EditionID='" + m_strEditionID + "' ";
 
