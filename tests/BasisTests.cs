@@ -13,9 +13,7 @@ namespace PELMERIO.Tests
 		{
 			foreach (string t in new[] { "tPages", "tSchedule", "mGenre", "mStyle", "mMedia" })
 				Site.Exec("delete from " + t + " where NewsID='01' and MediaID=@p0", mid);
-			string cols = string.Join(",", Site.Rows("select column_name from information_schema.columns where table_schema='pelmerio' " +
-				"and table_name='mmedia' and column_name not in ('MediaID','MediaName') order by ordinal_position").Select(r => r[0]));
-			Site.Exec("insert into mMedia (MediaID,MediaName," + cols + ") select @p0,@p1," + cols + " from mMedia where NewsID='01' and MediaID='01'", mid, name);
+			Site.CopyMedia(mid, name);
 			Site.Exec("insert into mStyle (NewsID,MediaID,StyleID,StyleName) select NewsID,@p0,StyleID,StyleName from mStyle where NewsID='01' and MediaID='01'", mid);
 			Site.Exec("insert into mGenre (NewsID,MediaID,GenreID,GenreName,GenreFullName) values " +
 				"('01',@p0,'001','一面','総合一面'),('01',@p0,'002','経済','経済面'),('01',@p0,'003','文化','文化面'),('01',@p0,'004','社会','社会面')", mid);

@@ -8,17 +8,12 @@ namespace PELMERIO.Tests
 		const string Range = "NewsID=01&MediaID=81&RegionID=01&DateBegin=2081/01/01&DateEnd=2081/01/31";
 		const string Name = "副本81";
 
-		static string Info(string section, string entry) =>
-			(string)Site.Scalar("select ValueString from mSystemInfo where SectionName=@p0 and EntryName=@p1", section, entry);
-
 		// media '81' (a copy of '01') with three regions and a fixed section of two pages in region 01 on 2081/01/10
 		static void MakeIssue()
 		{
 			foreach (string t in new[] { "tAdvert", "tPages", "tSchedule", "mAdvertLocation", "mGenre", "mRegion", "mMedia" })
 				Site.Exec("delete from " + t + " where NewsID='01' and MediaID='81'");
-			string cols = string.Join(",", Site.Rows("select column_name from information_schema.columns where table_schema='pelmerio' " +
-				"and table_name='mmedia' and column_name not in ('MediaID','MediaName') order by ordinal_position").Select(r => r[0]));
-			Site.Exec("insert into mMedia (MediaID,MediaName," + cols + ") select '81',@p0," + cols + " from mMedia where NewsID='01' and MediaID='01'", Name);
+			Site.CopyMedia("81", Name);
 			Site.Exec("insert into mRegion (NewsID,MediaID,RegionID,RegionName,RegionMark,SubTitle,CooPerater,SeriesAdjust,DateAdjust) values " +
 				"('01','81','01','本紙','本','本紙版','本社',0,0),('01','81','02','東部','東','東部版','東支社',1,1),('01','81','03','西部','西','西部版','西支社',2,0)");
 			Site.Exec("insert into mGenre (NewsID,MediaID,GenreID,GenreName,GenreFullName) values ('01','81','001','一面','総合一面'),('01','81','002','社会','社会面')");
@@ -36,8 +31,8 @@ namespace PELMERIO.Tests
 		static List<string> Written()
 		{
 			var files = new List<string>();
-			string text = Info("SDIGIInfo", "EdiText"), batch = Info("SDIGIInfo", "EdiBatch");
-			string queue = Info("BatchJobInfo", "CommandQueuePath").Replace("#ROOT#", Info("PELMERIOInfo", "SystemRoot"));
+			string text = Site.SystemInfo("SDIGIInfo", "EdiText"), batch = Site.SystemInfo("SDIGIInfo", "EdiBatch");
+			string queue = Site.SystemInfo("BatchJobInfo", "CommandQueuePath").Replace("#ROOT#", Site.SystemInfo("PELMERIOInfo", "SystemRoot"));
 			if (Directory.Exists(text))
 				files.AddRange(Directory.GetDirectories(text, Name + "_*").SelectMany(d => Directory.GetFiles(d)));
 			if (Directory.Exists(batch))
@@ -86,7 +81,7 @@ namespace PELMERIO.Tests
 			Assert.Equal(new[] { "2081/01/10 2" }, Rows("tAdvert", "03"));
 			Assert.Equal("7 7", string.Join(" ", Site.Rows("select BuildBasis from tPages where MediaID='81' and RegionID='02'").Select(r => r[0])));
 
-			string dir = Info("SDIGIInfo", "EdiText") + Name + "_０１１１/";
+			string dir = Site.SystemInfo("SDIGIInfo", "EdiText") + Name + "_０１１１/";
 			string margin = Site.ReadSjis(dir + "一面_#PROCESS#_margin.txt");
 			Assert.Contains("東部（東）", margin);
 			Assert.Contains("第101号　5巻　10号", margin);
@@ -94,7 +89,7 @@ namespace PELMERIO.Tests
 			Assert.True(File.Exists(dir + "社会_#PROCESS#_guide.txt"));
 			Assert.Contains("bottom81.eps", Site.ReadSjis(dir + "社会_manual.txt"));
 			Assert.Contains("inner81.eps", Site.ReadSjis(dir + "一面_manual.txt"));
-			var batches = Directory.GetFiles(Info("SDIGIInfo", "EdiBatch"), "basis_" + Name + "_*");
+			var batches = Directory.GetFiles(Site.SystemInfo("SDIGIInfo", "EdiBatch"), "basis_" + Name + "_*");
 			Assert.Equal(4, batches.Length);
 			Assert.Contains(batches.Select(Site.ReadSjis), b => b.Contains("DUPLICATEDOCUMENT /" + Name + "/０１月１１日/社会/０２０１"));
 			var queue = Written().Select(Site.ReadSjis).Where(q => q.StartsWith("[CommandInfo]")).ToList();

@@ -13,10 +13,8 @@ namespace PELMERIO.Tests
 		{
 			foreach (string t in new[] { "tSchedule", "mPattern", "mPatternName", "mGenre", "mStyle", "mMedia" })
 				Site.Exec("delete from " + t + " where NewsID='01' and MediaID='21'");
-			string cols = string.Join(",", Site.Rows("select column_name from information_schema.columns where table_schema='pelmerio' " +
-				"and table_name='mmedia' and column_name not in ('MediaID','MediaName','ProcessCount') order by ordinal_position").Select(r => r[0]));
-			Site.Exec("insert into mMedia (MediaID,MediaName,ProcessCount," + cols + ") select '21','T12版',2," + cols +
-				" from mMedia where NewsID='01' and MediaID='01'");
+			Site.CopyMedia("21", "T12版");
+			Site.Exec("update mMedia set ProcessCount=2 where NewsID='01' and MediaID='21'");
 			Site.Exec("insert into mStyle (NewsID,MediaID,StyleID,StyleName,ExternalID) select NewsID,'21',StyleID,StyleName,ExternalID from mStyle where NewsID='01' and MediaID='01'");
 			Site.Exec("insert into mGenre (NewsID,MediaID,GenreID,GenreName) values ('01','21','001','一面'),('01','21','002','経済'),('01','21','003','社会')");
 		}

@@ -13,10 +13,8 @@ namespace PELMERIO.Tests
 		{
 			foreach (string t in new[] { "tPages", "tSchedule", "mPattern", "mPatternName", "mGenre", "mStyle", "mMedia" })
 				Site.Exec("delete from " + t + " where NewsID='01' and MediaID='31'");
-			string cols = string.Join(",", Site.Rows("select column_name from information_schema.columns where table_schema='pelmerio' " +
-				"and table_name='mmedia' and column_name not in ('MediaID','MediaName','ProcessCount','External2ID') order by ordinal_position").Select(r => r[0]));
-			Site.Exec("insert into mMedia (MediaID,MediaName,ProcessCount,External2ID," + cols + ") select '31','T3夕刊',2,'T3'," + cols +
-				" from mMedia where NewsID='01' and MediaID='01'");
+			Site.CopyMedia("31", "T3夕刊");
+			Site.Exec("update mMedia set ProcessCount=2, External2ID='T3' where NewsID='01' and MediaID='31'");
 			Site.Exec("insert into mStyle (NewsID,MediaID,StyleID,StyleName,ExternalID) select NewsID,'31',StyleID,StyleName,ExternalID from mStyle where NewsID='01' and MediaID='01'");
 			Site.Exec("insert into mGenre (NewsID,MediaID,GenreID,GenreName) values ('01','31','001','一面'),('01','31','002','経済'),('01','31','003','社会')");
 			Site.Exec("delete from mUsers where UserID in ('t3_a','t3_b')");

@@ -83,6 +83,14 @@ namespace PELMERIO.Tests
 			return rows;
 		}
 
+		// the seeded media '01' copied as mediaID named name; a test changes what it needs with an update
+		public static void CopyMedia(string mediaID, string name)
+		{
+			string cols = string.Join(",", Rows("select column_name from information_schema.columns where table_schema='pelmerio' " +
+				"and table_name='mmedia' and column_name not in ('MediaID','MediaName') order by ordinal_position").Select(r => r[0]));
+			Exec("insert into mMedia (MediaID,MediaName," + cols + ") select @p0,@p1," + cols + " from mMedia where NewsID='01' and MediaID='01'", mediaID, name);
+		}
+
 		// a folder or file path that mSystemInfo names
 		public static string SystemInfo(string section, string entry) =>
 			(string)Scalar("select ValueString from mSystemInfo where SectionName=@p0 and EntryName=@p1", section, entry);
