@@ -1,5 +1,5 @@
 -- PELMERIO seed: the plainest data the pages need. @FILES@ is replaced by a local folder when loaded
--- (scripts/start.sh: sed "s|@FILES@|$run/files|g"). Paths use forward slashes; values that name a folder
+-- (scripts/start.sh replaces it with its files folder). Paths use forward slashes; values that name a folder
 -- end with '/', values that name a file have an extension. Test schedules/pages are made by the tests.
 
 -- newspaper '01' (Constants.IDS_NEWSID); DateType '01' 発行日; output device '01'
