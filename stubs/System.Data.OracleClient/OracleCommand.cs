@@ -6,7 +6,7 @@ using MySqlConnector;
 
 namespace System.Data.OracleClient
 {
-	public sealed class OracleCommand : IDisposable
+	public sealed class OracleCommand
 	{
 		string commandText;
 		OracleConnection connection;
@@ -14,11 +14,6 @@ namespace System.Data.OracleClient
 
 		public OracleCommand()
 		{
-		}
-
-		public OracleCommand(string commandText)
-		{
-			this.commandText = commandText;
 		}
 
 		public OracleCommand(string commandText, OracleConnection connection)
@@ -73,18 +68,9 @@ namespace System.Data.OracleClient
 
 		public OracleDataReader ExecuteReader()
 		{
-			return ExecuteReader(CommandBehavior.Default);
-		}
-
-		public OracleDataReader ExecuteReader(CommandBehavior behavior)
-		{
 			using (MySqlCommand cmd = Build())
 			using (MySqlDataReader r = cmd.ExecuteReader())
-				return new OracleDataReader(r, behavior == CommandBehavior.CloseConnection ? connection : null);
-		}
-
-		public void Dispose()
-		{
+				return new OracleDataReader(r);
 		}
 
 		internal MySqlCommand Build()

@@ -6,29 +6,14 @@ using MySqlConnector;
 
 namespace System.Data.OracleClient
 {
-	public sealed class OracleConnection : IDisposable
+	public sealed class OracleConnection
 	{
 		string connectionString;
 		MySqlConnection inner;
 
-		public OracleConnection()
-		{
-		}
-
 		public OracleConnection(string connectionString)
 		{
 			this.connectionString = connectionString;
-		}
-
-		public string ConnectionString
-		{
-			get { return connectionString; }
-			set { connectionString = value; }
-		}
-
-		public ConnectionState State
-		{
-			get { return inner == null ? ConnectionState.Closed : inner.State; }
 		}
 
 		internal MySqlConnection Inner
@@ -53,11 +38,6 @@ namespace System.Data.OracleClient
 				inner.Dispose();
 				inner = null;
 			}
-		}
-
-		public void Dispose()
-		{
-			Close();
 		}
 
 		// "Data Source=host[:port]/service;User ID=u;Password=p" -> MariaDB connection string

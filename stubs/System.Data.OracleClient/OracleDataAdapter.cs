@@ -5,23 +5,9 @@ using System.Data;
 
 namespace System.Data.OracleClient
 {
-	public sealed class OracleDataAdapter : IDisposable
+	public sealed class OracleDataAdapter
 	{
-		OracleCommand selectCommand;
-
-		public OracleDataAdapter()
-		{
-		}
-
-		public OracleDataAdapter(OracleCommand selectCommand)
-		{
-			this.selectCommand = selectCommand;
-		}
-
-		public OracleDataAdapter(string selectCommandText, OracleConnection connection)
-		{
-			selectCommand = new OracleCommand(selectCommandText, connection);
-		}
+		readonly OracleCommand selectCommand;
 
 		public OracleDataAdapter(string selectCommandText, string connectionString)
 		{
@@ -31,72 +17,49 @@ namespace System.Data.OracleClient
 		public OracleCommand SelectCommand
 		{
 			get { return selectCommand; }
-			set { selectCommand = value; }
-		}
-
-		public int Fill(DataSet dataSet)
-		{
-			return Fill(dataSet, "Table");
-		}
-
-		public int Fill(DataSet dataSet, string srcTable)
-		{
-			DataTable table = dataSet.Tables[srcTable];
-			if (table == null)
-				table = dataSet.Tables.Add(srcTable);
-			return Fill(table);
 		}
 
 		public int Fill(DataTable dataTable)
 		{
 			OracleConnection conn = selectCommand.Connection;
-			bool open = conn.State != ConnectionState.Open;
-			if (open)
-				conn.Open();
+			conn.Open();
 			try
 			{
-				using (OracleDataReader r = selectCommand.ExecuteReader())
+				OracleDataReader r = selectCommand.ExecuteReader();
+				int n = r.FieldCount;
+				int[] cols = new int[n];
+				for (int i = 0; i < n; i++)
 				{
-					int n = r.FieldCount;
-					int[] cols = new int[n];
-					for (int i = 0; i < n; i++)
+					string name = r.GetName(i);
+					int c = dataTable.Columns.IndexOf(name);
+					if (c < 0 || Array.IndexOf(cols, c, 0, i) >= 0)
 					{
-						string name = r.GetName(i);
-						int c = dataTable.Columns.IndexOf(name);
-						if (c < 0 || Array.IndexOf(cols, c, 0, i) >= 0)
-						{
-							// a repeated name gets a number, as DbDataAdapter does
-							string unique = name;
-							for (int k = 1; dataTable.Columns.Contains(unique); k++)
-								unique = name + k;
-							c = dataTable.Columns.Add(unique, r.GetFieldType(i)).Ordinal;
-						}
-						cols[i] = c;
+						// a repeated name gets a number, as DbDataAdapter does
+						string unique = name;
+						for (int k = 1; dataTable.Columns.Contains(unique); k++)
+							unique = name + k;
+						c = dataTable.Columns.Add(unique, r.GetFieldType(i)).Ordinal;
 					}
-					int rows = 0;
-					dataTable.BeginLoadData();
-					while (r.Read())
-					{
-						DataRow row = dataTable.NewRow();
-						for (int i = 0; i < n; i++)
-							row[cols[i]] = r.GetValue(i);
-						dataTable.Rows.Add(row);
-						row.AcceptChanges();
-						rows++;
-					}
-					dataTable.EndLoadData();
-					return rows;
+					cols[i] = c;
 				}
+				int rows = 0;
+				dataTable.BeginLoadData();
+				while (r.Read())
+				{
+					DataRow row = dataTable.NewRow();
+					for (int i = 0; i < n; i++)
+						row[cols[i]] = r.GetValue(i);
+					dataTable.Rows.Add(row);
+					row.AcceptChanges();
+					rows++;
+				}
+				dataTable.EndLoadData();
+				return rows;
 			}
 			finally
 			{
-				if (open)
-					conn.Close();
+				conn.Close();
 			}
-		}
-
-		public void Dispose()
-		{
 		}
 	}
 }

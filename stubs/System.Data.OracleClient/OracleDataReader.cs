@@ -8,18 +8,16 @@ using MySqlConnector;
 namespace System.Data.OracleClient
 {
 	// Reads the whole result at once: Oracle lets a connection run further commands while a reader is open.
-	public sealed class OracleDataReader : IDisposable
+	public sealed class OracleDataReader
 	{
 		readonly string[] names;
 		readonly Type[] types;
 		readonly List<object[]> rows = new List<object[]>();
-		readonly OracleConnection closeWith;
 		int pos = -1;
 		bool closed;
 
-		internal OracleDataReader(MySqlDataReader reader, OracleConnection closeWith)
+		internal OracleDataReader(MySqlDataReader reader)
 		{
-			this.closeWith = closeWith;
 			int n = reader.FieldCount;
 			names = new string[n];
 			types = new Type[n];
@@ -40,16 +38,6 @@ namespace System.Data.OracleClient
 		public int FieldCount
 		{
 			get { return names.Length; }
-		}
-
-		public bool HasRows
-		{
-			get { return rows.Count > 0; }
-		}
-
-		public bool IsClosed
-		{
-			get { return closed; }
 		}
 
 		public object this[int i]
@@ -96,51 +84,9 @@ namespace System.Data.OracleClient
 			return rows[pos][i];
 		}
 
-		public int GetValues(object[] values)
-		{
-			int n = Math.Min(values.Length, names.Length);
-			for (int i = 0; i < n; i++)
-				values[i] = GetValue(i);
-			return n;
-		}
-
-		public bool IsDBNull(int i)
-		{
-			return GetValue(i) is DBNull;
-		}
-
-		public string GetString(int i)
-		{
-			return (string)GetValue(i);
-		}
-
-		public decimal GetDecimal(int i)
-		{
-			return (decimal)GetValue(i);
-		}
-
-		public DateTime GetDateTime(int i)
-		{
-			return (DateTime)GetValue(i);
-		}
-
-		public int GetInt32(int i)
-		{
-			return Convert.ToInt32(GetValue(i));
-		}
-
 		public void Close()
 		{
-			if (closed)
-				return;
 			closed = true;
-			if (closeWith != null)
-				closeWith.Close();
-		}
-
-		public void Dispose()
-		{
-			Close();
 		}
 
 		// Oracle hands every NUMBER over as decimal
