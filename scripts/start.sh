@@ -61,7 +61,7 @@ done
 [ -d "$top/db/files" ] && cp -rn "$top/db/files/." "$files/"
 
 # build
-(cd "$top/src" && dotnet build PELMERIO.csproj -nologo -v q -clp:ErrorsOnly) 
+(cd "$top/src" && dotnet build PELMERIO.csproj -nologo -v q -clp:ErrorsOnly)
 
 # fastcgi + nginx
 pkill -f "fastcgi-mono-server4.*$run" 2>/dev/null || true

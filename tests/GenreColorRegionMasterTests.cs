@@ -12,8 +12,7 @@ namespace PELMERIO.Tests
 		{
 			foreach (string t in new[] { "mGenre", "mRegion", "mMedia" })
 				Site.Exec("delete from " + t + " where NewsID='01' and MediaID=@p0", mid);
-			Site.Exec("insert into mMedia (NewsID,MediaID,MediaName,PressInterval,StageCount,ProcessCount) " +
-				"select NewsID,@p0,@p1,PressInterval,StageCount,ProcessCount from mMedia where NewsID='01' and MediaID='01'", mid, name);
+			Site.CopyMedia(mid, name);
 		}
 
 		static string[] GenreForm(string act, string gid, string newGid, string name) => new[] { "NID", "01", "MID", "13", "GID", gid, "ACT", act,

@@ -21,19 +21,12 @@ namespace PELMERIO.Tests
 			Site.Exec("insert into mUsers (UserID,UserName,Password,CanBuildPage,CanFixBuildedPage) values ('t3_a','面建て甲','pw','1','1'),('t3_b','面建て乙','pw','1','1')");
 		}
 
-		static Site Login(string user)
-		{
-			var site = new Site();
-			site.Post("MainMenu.aspx", "UserID", user, "Password", "pw");
-			return site;
-		}
-
 		[Fact]
 		public void ScheduleListAddsAndDeletesASection()
 		{
 			MakeMedia();
 			Site.Exec("insert into tSchedule (NewsID,MediaID,NewsDate,SectionID,EditionID,SeriesID) values ('01','31','2031-03-01','01','01','S31')");
-			var site = Login("t3_a");
+			var site = Site.Login("t3_a", "pw");
 			Assert.Contains("ScheduleListR.aspx?NewsID=01&MediaID=01", site.Get("Schedule/ScheduleList.aspx"));
 			Assert.Contains("<option value=\"31\" selected>T3夕刊</option>", site.Get("Schedule/ScheduleListL.aspx?" + Criteria));
 
@@ -60,7 +53,7 @@ namespace PELMERIO.Tests
 				"('01','31','T3平日','02','A',null,'01','01',5,'002'),('01','31','T3平日','02','B',null,'01','01',5,'003')");
 			string queue = Site.SystemInfo("ScheduleSendInfo", "ScheduleQueue"), send = Site.SystemInfo("ScheduleSendInfo", "SendQueuePath");
 			var before = Directory.GetFiles(queue).Concat(Directory.GetFiles(send)).ToHashSet();
-			var site = Login("t3_a");
+			var site = Site.Login("t3_a", "pw");
 
 			Assert.Contains("window.close()", site.Get(Lock + "&ACT=OPEN"));
 			Assert.Equal("t3_a", Site.Scalar("select LockUser from tSchedule where MediaID='31'"));
@@ -111,8 +104,8 @@ namespace PELMERIO.Tests
 		{
 			MakeMedia();
 			Site.Exec("insert into tSchedule (NewsID,MediaID,NewsDate,SectionID,EditionID) values ('01','31','2031-03-02','01','01')");
-			Login("t3_a").Get(Lock + "&ACT=OPEN");
-			string html = Login("t3_b").Get(Lock + "&ACT=OPEN");
+			Site.Login("t3_a", "pw").Get(Lock + "&ACT=OPEN");
+			string html = Site.Login("t3_b", "pw").Get(Lock + "&ACT=OPEN");
 			Assert.Contains("他のユーザーが面建て作業中です", html);
 			Assert.Contains("window.opener.goBack();", html);
 			Assert.Equal("t3_a", Site.Scalar("select LockUser from tSchedule where MediaID='31'"));
@@ -126,7 +119,7 @@ namespace PELMERIO.Tests
 			Site.Exec("insert into mNewsName (NewsID,NewsName,LockUser) values ('31','T3新聞','t3_a')");
 			try
 			{
-				Assert.Contains("ただいまマスターメンテナンス中です", Login("t3_b").Get(Lock.Replace("NID=01", "NID=31") + "&ACT=OPEN"));
+				Assert.Contains("ただいまマスターメンテナンス中です", Site.Login("t3_b", "pw").Get(Lock.Replace("NID=01", "NID=31") + "&ACT=OPEN"));
 			}
 			finally
 			{

@@ -23,11 +23,13 @@ namespace PELMERIO.Tests
 			m_client = new HttpClient(handler) { BaseAddress = new Uri(Root), Timeout = TimeSpan.FromMinutes(3) };
 		}
 
-		// a site logged in as the seeded user
-		public static Site Admin()
+		// a site logged in as the seeded user, or as another
+		public static Site Admin() => Login("admin", "admin");
+
+		public static Site Login(string user, string password)
 		{
 			var site = new Site();
-			site.Post("MainMenu.aspx", "UserID", "admin", "Password", "admin");
+			site.Post("MainMenu.aspx", "UserID", user, "Password", password);
 			return site;
 		}
 
