@@ -11,11 +11,20 @@ namespace PELMERIO.Tests
 			Assert.Contains("name=\"UserID\"", site.Get("login.aspx"));
 			string html = site.Post("MainMenu.aspx", "UserID", "admin", "Password", "admin");
 			Assert.Equal(System.Net.HttpStatusCode.OK, site.Status);
-			foreach (string link in new[] { "Schedule/ScheduleList.aspx", "Basis/BasisFind.aspx", "Output/OutputList.aspx",
-				"ViewSchedule/ScheduleFind.aspx", "OutputStatus/OutputStatus.aspx", "ServiceLog/ServiceLog.htm", "Master/mMenu.aspx" })
-				Assert.Contains("href=\"" + link + "\"", html);
+
+			// a page's way back to the menu posts the session's user again
+			string left = site.Get("ServiceLog/ServiceLogL.aspx");
+			Assert.Contains("<form name=\"MenuForm\" method=\"post\" action=\"../MainMenu.aspx\" target=\"_top\">", left);
+			string back = site.Post("MainMenu.aspx", "UserID", Field(left, "UserID"), "Password", Field(left, "Password"));
+			foreach (string menu in new[] { html, back })
+				foreach (string link in new[] { "Schedule/ScheduleList.aspx", "Basis/BasisFind.aspx", "Output/OutputList.aspx",
+					"ViewSchedule/ScheduleFind.aspx", "OutputStatus/OutputStatus.aspx", "ServiceLog/ServiceLog.htm", "Master/mMenu.aspx" })
+					Assert.Contains("href=\"" + link + "\"", menu);
 			Assert.DoesNotContain("Notice/Notice.aspx", html);
 		}
+
+		static string Field(string html, string name) =>
+			System.Text.RegularExpressions.Regex.Match(html, "name=\"" + name + "\" value=\"([^\"]*)\"").Groups[1].Value;
 
 		[Fact]
 		public void UserWithOneRightGoesStraightToIt()

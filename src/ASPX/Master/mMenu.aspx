@@ -38,6 +38,10 @@
 			<li><a href="javascript:openSetting('mNewsName/mTrigger.aspx')">トリガー</a></li>
 			<li><a href="javascript:openSetting('mNewsName/mScheduleSendInfo.aspx')">予定送信</a></li>
 		</ul>
-		<a href="../MainMenu.aspx">メインメニュー</a>
+		<form name="MenuForm" method="post" action="../MainMenu.aspx">
+			<input type="hidden" name="UserID" value="<%= Session["UserID"] %>">
+			<input type="hidden" name="Password" value="<%= Session["Password"] %>">
+			<a href="javascript:document.MenuForm.submit()">メインメニュー</a>
+		</form>
 	</body>
 </HTML>

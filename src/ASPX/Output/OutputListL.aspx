@@ -29,6 +29,10 @@
 			</table>
 			<input type="submit" value="表示">
 		</form>
-		<a href="../MainMenu.aspx" target="_top">メインメニュー</a>
+		<form name="MenuForm" method="post" action="../MainMenu.aspx" target="_top">
+			<input type="hidden" name="UserID" value="<%= Session["UserID"] %>">
+			<input type="hidden" name="Password" value="<%= Session["Password"] %>">
+			<a href="javascript:document.MenuForm.submit()">メインメニュー</a>
+		</form>
 	</body>
 </HTML>

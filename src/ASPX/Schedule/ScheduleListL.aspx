@@ -5,7 +5,11 @@
 		<meta http-equiv="Content-Type" content="text/html; charset=utf-8">
 	</HEAD>
 	<body>
-		<a href="../MainMenu.aspx" target="_top">メインメニュー</a>
+		<form name="MenuForm" method="post" action="../MainMenu.aspx" target="_top">
+			<input type="hidden" name="UserID" value="<%= Session["UserID"] %>">
+			<input type="hidden" name="Password" value="<%= Session["Password"] %>">
+			<a href="javascript:document.MenuForm.submit()">メインメニュー</a>
+		</form>
 		<p><%= m_strNewsName %><% if (m_dtMedia == null) { %> <%= Session["ErrorMessage"] %><% } %></p>
 		<form name="Form1" method="get" action="ScheduleListR.aspx" target="ScheduleListR">
 			<input type="hidden" name="NewsID" value="<%= m_strNewsID %>">

@@ -15,6 +15,10 @@
 			<input type="text" name="RES"><br>
 			<input type="submit" value="検索">
 		</form>
-		<a href="../MainMenu.aspx" target="_top">メニューへ</a>
+		<form name="MenuForm" method="post" action="../MainMenu.aspx" target="_top">
+			<input type="hidden" name="UserID" value="<%= Session["UserID"] %>">
+			<input type="hidden" name="Password" value="<%= Session["Password"] %>">
+			<a href="javascript:document.MenuForm.submit()">メニューへ</a>
+		</form>
 	</body>
 </HTML>
