@@ -55,6 +55,27 @@ namespace PELMERIO.Tests
 		}
 
 		[Fact]
+		public void TypedSectionsAreListedAndViewed()
+		{
+			MakeIssue();
+			Site.Exec("insert into tSchedule (NewsID, MediaID, NewsDate, SectionID, EditionID, SeriesID, FixedID) values ('01', '61', '2061-01-05', '02', '01', '124', '0')");
+			Site.Exec("insert into tPages (NewsID, MediaID, NewsDate, SectionID, EditionID, PageID, ProcessID, GenreID, StyleID, ColorID) values "
+				+ "('01', '61', '2061-01-05', '02', '01', '01', 'A', '102', '01', '61'), ('01', '61', '2061-01-05', '02', '01', '01', 'B', '102', '01', '61')");
+			var site = Site.Admin();
+			Assert.Contains("name=\"SectionGroup\"", site.Get("ViewSchedule/ScheduleFindL.aspx?DateType=2&DateBegin=&DateEnd="));
+			foreach (string typed in new[] { "01 02", "'01' '02'" })
+			{
+				string list = Flat(site.Get("ViewSchedule/ScheduleFindR.aspx?NewsID=01&DateType=2&MediaGroup=" + Uri.EscapeDataString("'61'")
+					+ "&SectionGroup=" + Uri.EscapeDataString(typed) + "&DateBegin=2061/01/01&DateEnd=2061/01/31"));
+				Assert.Contains("<td>試験媒体61</td><td>01</td><td>01</td><td>123</td>", list);
+				Assert.Contains("<td>試験媒体61</td><td>02</td><td>01</td><td>124</td>", list);
+				string view = site.Get("ViewSchedule/" + Link(list, "ScheduleViewR1.aspx"));
+				Assert.Contains("面 01 版 01", view);
+				Assert.Contains("面 02 版 01", view);
+			}
+		}
+
+		[Fact]
 		public void OutputStatusShowsEachPagesOutputStatePerProcess()
 		{
 			MakeIssue();
@@ -84,7 +105,9 @@ namespace PELMERIO.Tests
 				+ "('01', '61', '2061-02-02 09:00:00', 'OUTPUT', 'NG', '出力2'), "
 				+ "('01', '61', '2061-02-02 11:00:00', 'FTP', 'OK', '送信1'), "
 				+ "('01', '61', '2061-02-02 12:00:00', 'OUTPUT', 'WAIT', '出力3'), "
-				+ "('01', '61', '2061-02-03 00:00:00', 'OUTPUT', 'OK', '出力4')");
+				+ "('01', '61', '2061-02-03 00:00:00', 'OUTPUT', 'OK', '出力4'), "
+				+ "('01', '61', '2061-02-04 10:00:00', 'OUTPUT', '00', '出力5'), "
+				+ "('01', '61', '2061-02-04 11:00:00', 'OUTPUT', '01', '出力6')");
 			Site.Exec("delete from mMedia where MediaID='61'");
 			Site.Exec("insert into mMedia (NewsID, MediaID, MediaName, ProcessCount) values ('01', '61', '試験媒体61', 2)");
 			var site = Site.Admin();
@@ -98,6 +121,11 @@ namespace PELMERIO.Tests
 			var times = Regex.Matches(list, @"<td>(2061/\d\d/\d\d \d\d:\d\d:\d\d)</td>").Select(m => m.Groups[1].Value).ToArray();
 			Assert.Equal(new[] { "2061/02/02 09:00:00", "2061/02/01 10:00:00" }, times);
 			Assert.Contains("<td>2061/02/02 09:00:00</td><td>試験媒体61</td><td>OUTPUT</td><td>NG</td><td>出力2</td>", list);
+
+			// a typed number is compared as a number, as Oracle does with a CHAR column
+			list = Flat(site.Get("ServiceLog/ServiceLogR.aspx?DTB=2061/02/04&DTE=2061/02/04&LTP=&RES=00"));
+			Assert.Contains("<td>OUTPUT</td><td>00</td><td>出力5</td>", list);
+			Assert.DoesNotContain("出力6", list);
 		}
 	}
 }

@@ -1,5 +1,6 @@
 // Stand-in for Oracle's client and server: hands every call on to MariaDB through MySqlConnector.
 // OracleParameter / OracleParameterCollection: binds by name; "" is sent as NULL, as Oracle does.
+// A value given without a type goes as it is: a number stays a number, as Oracle compares it.
 using System;
 using System.Collections;
 using System.Globalization;
@@ -9,7 +10,7 @@ namespace System.Data.OracleClient
 	public sealed class OracleParameter
 	{
 		string name;
-		OracleType type = OracleType.VarChar;
+		OracleType? type;
 		object value;
 
 		public OracleParameter(string name, object value)
