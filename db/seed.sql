@@ -89,7 +89,7 @@ insert into mSystemInfo values ('TriggerTemplatePath', 'RightMargin', '@FILES@/t
 insert into mSystemInfo values ('TriggerTemplatePath', 'LeftMargin', '@FILES@/templates/margin_left.txt');
 insert into mSystemInfo values ('TriggerTemplatePath', 'BottomAdvert', '@FILES@/templates/advert_bottom.txt');
 insert into mSystemInfo values ('TriggerTemplatePath', 'InnerAdvert', '@FILES@/templates/advert_inner.txt');
-insert into mSystemInfo values ('TriggerTemplatePath', 'Guideline', '@FILES@/templates/guideline.txt');
+insert into mSystemInfo values ('TriggerTemplatePath', 'Guideline', '@FILES@/templates/guideline_duplicate.txt');
 insert into mSystemInfo values ('ScheduleSendInfo', 'ScheduleQueue', '@FILES@/schedule/queue/');
 insert into mSystemInfo values ('ScheduleSendInfo', 'SendQueuePath', '@FILES@/schedule/send/');
 insert into mSystemInfo values ('ScheduleSendInfo', 'SendFileName', '#MEDIA#_#MONTH##DAY#_#SECTION#.txt');
@@ -106,7 +106,7 @@ insert into mSystemInfo values ('SDIGICommand', 'CopyDocument', 'COPYDOCUMENT #S
 insert into mSystemInfo values ('SDIGICommand', 'RenameNews', 'RENAMENEWS /#MEDIA#/#MONTH#月#DAY#日/#GENRE#/#PAGE##PROCESS##EDITION#');
 insert into mSystemInfo values ('SDIGICommand', 'LoadMarginTrigger', 'LOADTRIGGER MARGIN /#MEDIA#/#MONTH#月#DAY#日/#GENRE#/#PAGE##PROCESS##EDITION#');
 insert into mSystemInfo values ('SDIGICommand', 'LoadGuidelineTrigger', 'LOADTRIGGER GUIDELINE /#MEDIA#/#MONTH#月#DAY#日/#GENRE#/#PAGE##PROCESS##EDITION#');
-insert into mSystemInfo values ('SDIGICommand', 'DuplicateDocument', 'DUPLICATEDOCUMENT /#MEDIA#/#MONTH#月#DAY#日/#GENRE#/#PAGE##EDITION#');
+insert into mSystemInfo values ('SDIGICommand', 'DuplicateDocument', 'DUPLICATEDOCUMENT /#SOURCEMEDIA#/#SOURCEMONTH#月#SOURCEDAY#日/#GENRE#/#PAGE##PROCESS##EDITION# /#MEDIA#/#MONTH#月#DAY#日/#GENRE#/#PAGE##PROCESS##EDITION#');
 insert into mSystemInfo values ('SDIGICommand', 'LoadAdvertTrigger', 'LOADTRIGGER ADVERT /#MEDIA#/#MONTH#月#DAY#日/#GENRE#/#PAGE##EDITION#');
 
 commit;

@@ -82,18 +82,22 @@ namespace PELMERIO.Tests
 			Assert.Equal("7 7", string.Join(" ", Site.Rows("select BuildBasis from tPages where MediaID='81' and RegionID='02'").Select(r => r[0])));
 
 			string dir = Site.SystemInfo("SDIGIInfo", "EdiText") + Name + "_０１１１/";
-			string margin = Site.ReadSjis(dir + "一面_#PROCESS#_margin.txt");
+			string margin = Site.ReadSjis(dir + "一面_Ａ_margin.txt");
 			Assert.Contains("東部（東）", margin);
 			Assert.Contains("第101号　5巻　10号", margin);
 			Assert.Contains("総合一面", margin);
-			Assert.True(File.Exists(dir + "社会_#PROCESS#_guide.txt"));
+			Assert.Contains("副本81 東部 ０１月１１日 社会", Site.ReadSjis(dir + "社会_Ａ_guide.txt"));
 			Assert.Contains("bottom81.eps", Site.ReadSjis(dir + "社会_manual.txt"));
 			Assert.Contains("inner81.eps", Site.ReadSjis(dir + "一面_manual.txt"));
 			var batches = Directory.GetFiles(Site.SystemInfo("SDIGIInfo", "EdiBatch"), "basis_" + Name + "_*");
 			Assert.Equal(4, batches.Length);
-			Assert.Contains(batches.Select(Site.ReadSjis), b => b.Contains("DUPLICATEDOCUMENT /" + Name + "/０１月１１日/社会/０２０１"));
+			// the page that BasisBuildJob made on 01/10 is copied to 01/11, and the triggers are loaded into the copy
+			string copy = "/" + Name + "/０１月１１日/社会/００２Ａ１";
+			Assert.Contains(batches.Select(Site.ReadSjis), b => b == "CREATEGROUP /" + Name + "/０１月１１日/社会\n" +
+				"DUPLICATEDOCUMENT /" + Name + "/０１月１０日/社会/００２Ａ１ " + copy + "\nLOADTRIGGER GUIDELINE " + copy + "\nLOADTRIGGER MARGIN " + copy + "\n");
 			var queue = Written().Select(Site.ReadSjis).Where(q => q.StartsWith("[CommandInfo]")).ToList();
 			Assert.Equal(4, queue.Count);
+			Assert.DoesNotContain(Written(), f => System.Text.RegularExpressions.Regex.IsMatch(f + Site.ReadSjis(f), "#[A-Z_]+#"));
 			Assert.Contains(queue, q => q.Contains("RegionID=02") && q.Contains("NewsDate=2081/01/11") && q.Contains("PageID=02"));
 
 			// the copies are listed with their region

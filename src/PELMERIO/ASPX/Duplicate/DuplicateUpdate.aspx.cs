@@ -75,6 +75,7 @@ namespace PELMERIO.ASPX.Duplicate
 		public string m_strLoadGuidelineTriggerCommand;
 		public string m_strLoadAdvertTriggerCommand;
 		public string m_strLoadMarginTriggerCommand;
+		public string m_strProcessID;
 
 		public string m_strQueuePath;
 
@@ -256,7 +257,7 @@ namespace PELMERIO.ASPX.Duplicate
 		private void CheckCommandText(string p_strRegionID, string p_strNewsDate)
 		{
 			m_sqlCmd.CommandText =
-				"select PageID,StyleID,GenreID from tPages " +
+				"select PageID,StyleID,GenreID,ProcessID from tPages " +
 				" where NewsID='" + m_strNewsID  + "' " + 
 				"  and MediaID='" + m_strMediaID + "' " +
 				"  and RegionID='" + m_strRegionID +"' " +
@@ -274,6 +275,7 @@ namespace PELMERIO.ASPX.Duplicate
 				string strPageID = ((string)mDataReader["PageID"]).Trim();
 				string strGenreID = ((string)mDataReader["GenreID"]).Trim();
 				string strStyleID = ((string)mDataReader["StyleID"]).Trim();
+				m_strProcessID = Common.ToWide(mDataReader["ProcessID"].ToString().Trim());
 
 				if(strStyleID == Constants.IDN_STYLECODE_SPREAD_A ||
 					strStyleID == Constants.IDN_STYLECODE_SPREAD_B ||
@@ -471,28 +473,28 @@ namespace PELMERIO.ASPX.Duplicate
 			m_strCopyDocumentCommand = m_strCopyDocumentCommand.Replace("#REGION#",m_strRegionName);
 			m_strCopyDocumentCommand = m_strCopyDocumentCommand.Replace("#MONTH#",m_strMonth);
 			m_strCopyDocumentCommand = m_strCopyDocumentCommand.Replace("#DAY#",m_strDay);
-			m_strCopyDocumentCommand = m_strCopyDocumentCommand.Replace("#EDITION#",Common.ToWide(m_strEditionID));
+			m_strCopyDocumentCommand = m_strCopyDocumentCommand.Replace("#EDITION#",Common.ToWide(Convert.ToInt16(m_strEditionID).ToString("#")));
 
 			m_strLoadGuidelineTriggerCommand = GetProfileString("SDIGICommand","LoadGuidelineTrigger");
 			m_strLoadGuidelineTriggerCommand = m_strLoadGuidelineTriggerCommand.Replace("#MEDIA#",m_strMediaName);
 			m_strLoadGuidelineTriggerCommand = m_strLoadGuidelineTriggerCommand.Replace("#REGION#",m_strRegionName);
 			m_strLoadGuidelineTriggerCommand = m_strLoadGuidelineTriggerCommand.Replace("#MONTH#",m_strMonth);
 			m_strLoadGuidelineTriggerCommand = m_strLoadGuidelineTriggerCommand.Replace("#DAY#",m_strDay);
-			m_strLoadGuidelineTriggerCommand = m_strLoadGuidelineTriggerCommand.Replace("#EDITION#",Common.ToWide(m_strEditionID));
+			m_strLoadGuidelineTriggerCommand = m_strLoadGuidelineTriggerCommand.Replace("#EDITION#",Common.ToWide(Convert.ToInt16(m_strEditionID).ToString("#")));
 
 			m_strLoadAdvertTriggerCommand = GetProfileString("SDIGICommand","LoadAdvertTrigger");
 			m_strLoadAdvertTriggerCommand = m_strLoadAdvertTriggerCommand.Replace("#MEDIA#",m_strMediaName);
 			m_strLoadAdvertTriggerCommand = m_strLoadAdvertTriggerCommand.Replace("#REGION#",m_strRegionName);
 			m_strLoadAdvertTriggerCommand = m_strLoadAdvertTriggerCommand.Replace("#MONTH#",m_strMonth);
 			m_strLoadAdvertTriggerCommand = m_strLoadAdvertTriggerCommand.Replace("#DAY#",m_strDay);
-			m_strLoadAdvertTriggerCommand = m_strLoadAdvertTriggerCommand.Replace("#EDITION#",Common.ToWide(m_strEditionID));
+			m_strLoadAdvertTriggerCommand = m_strLoadAdvertTriggerCommand.Replace("#EDITION#",Common.ToWide(Convert.ToInt16(m_strEditionID).ToString("#")));
 
 			m_strLoadMarginTriggerCommand = GetProfileString("SDIGICommand","LoadMarginTrigger");
 			m_strLoadMarginTriggerCommand = m_strLoadMarginTriggerCommand.Replace("#MEDIA#",m_strMediaName);
 			m_strLoadMarginTriggerCommand = m_strLoadMarginTriggerCommand.Replace("#REGION#",m_strRegionName);
 			m_strLoadMarginTriggerCommand = m_strLoadMarginTriggerCommand.Replace("#MONTH#",m_strMonth);
 			m_strLoadMarginTriggerCommand = m_strLoadMarginTriggerCommand.Replace("#DAY#",m_strDay);
-			m_strLoadMarginTriggerCommand = m_strLoadMarginTriggerCommand.Replace("#EDITION#",Common.ToWide(m_strEditionID));
+			m_strLoadMarginTriggerCommand = m_strLoadMarginTriggerCommand.Replace("#EDITION#",Common.ToWide(Convert.ToInt16(m_strEditionID).ToString("#")));
 
 			m_strSaveAdvertAutoTrg = GetProfileString("TriggerSavePath","AutoAdvert");
 			m_strSaveAdvertAutoTrg = m_strSaveAdvertAutoTrg.Replace("#EDITXT#",m_strEdiText);
@@ -616,6 +618,7 @@ namespace PELMERIO.ASPX.Duplicate
 			strSavePath = strSavePath.Replace("#MONTH#",m_strMonth);
 			strSavePath = strSavePath.Replace("#DAY#",m_strDay);
 			strSavePath = strSavePath.Replace("#GENRE#",strGenreNameS);
+			strSavePath = strSavePath.Replace("#PROCESS#",m_strProcessID);
 					
 			//マージン情報を保存
 			CreateMarginTrigger(strSavePath,strTrgMargin,strGenreNameS,strGenreNameL,
@@ -799,6 +802,7 @@ namespace PELMERIO.ASPX.Duplicate
 
 			string strSavePath = m_strSaveGuidelineTrg;
 			strSavePath = strSavePath.Replace("#GENRE#",p_strGenreNameS);
+			strSavePath = strSavePath.Replace("#PROCESS#",m_strProcessID);
 
 			string strSavePathDir = Path.GetDirectoryName(strSavePath);
 			if(Directory.Exists(strSavePathDir) == false)
@@ -1056,12 +1060,13 @@ namespace PELMERIO.ASPX.Duplicate
 			string strTempFile = System.IO.Path.GetTempFileName();
 			TextWriter mTextWriter = new StreamWriter(strTempFile, false, Encoding.GetEncoding("Shift_JIS"));
 			
-			mTextWriter.WriteLine(m_strCreateDocumentGroupCommand);
+			mTextWriter.WriteLine(m_strCreateDocumentGroupCommand.Replace("#GENRE#",strGenreNameS));
 
 			string strBuffer = m_strCopyDocumentCommand;
 			strBuffer = strBuffer.Replace("#SOURCEGENRE#",Common.ToWide(p_strPageID));
 			strBuffer = strBuffer.Replace("#GENRE#",strGenreNameS);
-			strBuffer = strBuffer.Replace("#PAGE#",Common.ToWide(p_strPageID));
+			strBuffer = strBuffer.Replace("#PAGE#",Common.ToWide("0" + p_strPageID));
+			strBuffer = strBuffer.Replace("#PROCESS#",m_strProcessID);
 			mTextWriter.WriteLine(strBuffer);
 
 			if(strBottomAdvertFile != "" &&
@@ -1069,13 +1074,15 @@ namespace PELMERIO.ASPX.Duplicate
 			{
 				strBuffer = m_strLoadGuidelineTriggerCommand;
 				strBuffer = strBuffer.Replace("#GENRE#",strGenreNameS);
-				strBuffer = strBuffer.Replace("#PAGE#",Common.ToWide(p_strPageID));
+				strBuffer = strBuffer.Replace("#PAGE#",Common.ToWide("0" + p_strPageID));
+				strBuffer = strBuffer.Replace("#PROCESS#",m_strProcessID);
 				mTextWriter.WriteLine(strBuffer);
 			}
 			
 			strBuffer = m_strLoadMarginTriggerCommand;
 			strBuffer = strBuffer.Replace("#GENRE#",strGenreNameS);
-			strBuffer = strBuffer.Replace("#PAGE#",Common.ToWide(p_strPageID));
+			strBuffer = strBuffer.Replace("#PAGE#",Common.ToWide("0" + p_strPageID));
+			strBuffer = strBuffer.Replace("#PROCESS#",m_strProcessID);
 			mTextWriter.WriteLine(strBuffer);
 
 			mTextWriter.Close();
@@ -1086,6 +1093,7 @@ namespace PELMERIO.ASPX.Duplicate
 			string strSavePath = m_strSaveBatchPath;
 			strSavePath = strSavePath.Replace("#GENRE#",strGenreNameS);
 			strSavePath = strSavePath.Replace("#PAGE#",Common.ToWide(p_strPageID));
+			strSavePath = strSavePath.Replace("#PROCESS#",m_strProcessID);
 			strSavePath = strSavePath.Replace(".","(" + Path.GetFileNameWithoutExtension(strTempFile) + ").");
 
 			string strSavePathDir = Path.GetDirectoryName(strSavePath);
