@@ -17,10 +17,9 @@ namespace PELMERIO.Tests
 			Assert.Contains("<form name=\"MenuForm\" method=\"post\" action=\"../MainMenu.aspx\" target=\"_top\">", left);
 			string back = site.Post("MainMenu.aspx", "UserID", Field(left, "UserID"), "Password", Field(left, "Password"));
 			foreach (string menu in new[] { html, back })
-				foreach (string link in new[] { "Schedule/ScheduleList.aspx", "Basis/BasisFind.aspx", "Output/OutputList.aspx",
+				foreach (string link in new[] { "Schedule/ScheduleList.aspx", "Basis/BasisFind.aspx", "Output/OutputList.aspx", "Notice/Notice.aspx",
 					"ViewSchedule/ScheduleFind.aspx", "OutputStatus/OutputStatus.aspx", "ServiceLog/ServiceLog.htm", "Master/mMenu.aspx" })
 					Assert.Contains("href=\"" + link + "\"", menu);
-			Assert.DoesNotContain("Notice/Notice.aspx", html);
 		}
 
 		static string Field(string html, string name) =>
