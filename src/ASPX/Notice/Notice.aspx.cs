@@ -46,21 +46,13 @@ namespace PELMERIO.ASPX.Notice
 			string strLockDate = Request["LockDate"];
 			if (strLockDate != null && strLockDate != "")
 			{
-				if (strAction == "SAVE")
-				{
-					m_sqlCmd.CommandText = "update tNotice "
-						+ " set NoticeValue = :NoticeValue, LockTime = '', LockUser = '', LockAddr = '' "
-						+ " where to_char(NewsDate,'yyyy/mm/dd') = :NewsDate ";
-					m_sqlCmd.Parameters.Clear();
+				bool bSave = (strAction == "SAVE");
+				m_sqlCmd.CommandText = "update tNotice "
+					+ " set " + (bSave ? "NoticeValue = :NoticeValue, " : "") + "LockTime = '', LockUser = '', LockAddr = '' "
+					+ " where to_char(NewsDate,'yyyy/mm/dd') = :NewsDate ";
+				m_sqlCmd.Parameters.Clear();
+				if (bSave)
 					SetParameter("NoticeValue", Request["NoticeValue"]);
-				}
-				else
-				{
-					m_sqlCmd.CommandText = "update tNotice "
-						+ " set LockTime = '', LockUser = '', LockAddr = '' "
-						+ " where to_char(NewsDate,'yyyy/mm/dd') = :NewsDate ";
-					m_sqlCmd.Parameters.Clear();
-				}
 				SetParameter("NewsDate", strLockDate);
 				m_sqlCmd.ExecuteNonQuery();
 			}
