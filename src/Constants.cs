@@ -7,8 +7,8 @@ namespace PELMERIO
 	/// </summary>
 	public class Constants
 	{
-		// DB接続文字列
-		public const string IDS_CONNECTION = "Data Source=localhost/pelmerio;User ID=pelmerio;Password=pelmerio";
+		// DB接続文字列（Web.config の appSettings）
+		public static readonly string IDS_CONNECTION = System.Configuration.ConfigurationManager.AppSettings["IDS_CONNECTION"];
 
 		// 既定の ID
 		public const string IDS_NEWSID = "01";

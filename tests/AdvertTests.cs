@@ -73,6 +73,11 @@ namespace PELMERIO.Tests
 			html = site.Get("AdvertEdit.aspx?" + Keys + "&PID=02&ACT=OPEN");
 			Assert.Contains("src=\"Advert/AdvertEditRU.aspx?", html);
 			Assert.Contains("<td>SOGO</td>", site.Get("Advert/AdvertEditL.aspx?" + Keys + "&PID=02&ACT=OPEN"));
+			// the page number of a later section counts the earlier sections' pages of its own edition
+			foreach (string[] p in new[] { new[] { "01", "02", "01" }, new[] { "01", "02", "02" }, new[] { "02", "02", "01" } })
+				Site.Exec("insert into tPages (NewsID, MediaID, RegionID, NewsDate, SectionID, EditionID, PageID, ProcessID, GenreID, StyleID) " +
+					"values ('01','71','01','2071-01-05',@p0,@p1,@p2,'A','001','01')", p[0], p[1], p[2]);
+			Assert.Contains("<td>面</td><td>3</td>", site.Get("Advert/AdvertEditL.aspx?" + Keys.Replace("SID=01&EID=01", "SID=02&EID=02") + "&PID=01"));
 			html = site.Get("Advert/AdvertEditRU.aspx?" + Keys + "&PID=02");
 			Assert.Contains("name=\"FileName\" size=\"30\" value=\"old.tif\"", html);
 			Assert.Contains("name=\"STL\" value=\"03\"", html);

@@ -78,6 +78,8 @@ namespace PELMERIO.Tests
 			string list = site.Get("Master/mStyle/mStyle.aspx?NID=01&MID=11");
 			Assert.Contains("mStyleEdit.aspx?NID=01&MID=11&SID=01", list);
 			Assert.Contains("name=\"txtStyleID\" value=\"01\"", site.Get("Master/mMedia/mStyle/mStyleEdit.aspx?NID=01&MID=11&SID=01"));
+			Site.Exec("update mMedia set MediaName=null where NewsID='01' and MediaID='11'");	// a media saved without a name
+			Assert.Contains("name=\"txtStyleID\" value=\"01\"", site.Get("Master/mMedia/mStyle/mStyleEdit.aspx?NID=01&MID=11&SID=01"));
 
 			Assert.Contains(Closed, site.Post("Master/mMedia/mStyle/mStyleEdit.aspx", "NID", "01", "MID", "11", "ACT", "insert",
 				"txtStyleID", "01", "txtStyleName", "通常11", "txtShortName", "通11", "chkIsDefault", "1", "txtExternalID", "E1"));
@@ -130,6 +132,12 @@ namespace PELMERIO.Tests
 				"txtExternalID", "B7", "txtStages", "7", "txtLeft", "0", "txtTop", "18", "txtFrameTop", "0", "txtFrameHeight", "24.5", "PageStyle", "01"));
 			Assert.Equal(new[] { "01", "01", "全7段", "B7", "7", "0", "1800", "0", "2450", "01" }, Site.Rows(rows)[0]);
 			Assert.Equal(2, Site.Rows(rows).Count);
+
+			// a field left empty is refused with a message; nothing is saved
+			string refused = site.Post(edit, "NID", "01", "MID", "12", "AID", "01", "LID", "01", "ACT", "ENT", "txtLocateName", "全9段",
+				"txtExternalID", "B9", "txtStages", "", "txtLeft", "0", "txtTop", "18", "txtFrameTop", "0", "txtFrameHeight", "24.5", "PageStyle", "01");
+			Assert.Contains("段数・位置は数値で入力してください", refused);
+			Assert.Equal(new[] { "01", "01", "全7段", "B7", "7", "0", "1800", "0", "2450", "01" }, Site.Rows(rows)[0]);
 
 			Assert.Contains(Closed, site.Post(edit, "NID", "01", "MID", "12", "AID", "01", "LID", "01", "ACT", "DEL"));
 			Assert.Contains(Closed, site.Post(edit, "NID", "01", "MID", "12", "AID", "02", "LID", "01", "ACT", "DEL"));

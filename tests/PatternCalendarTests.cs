@@ -49,6 +49,11 @@ namespace PELMERIO.Tests
 			html = site.Get("Master/mPattern/mPattern.aspx?NID=01&MID=21");
 			Assert.Matches("openEdit\\('T12平日'\\)\">T12平日</a></td>\\s*<td></td>\\s*<td>2</td>", html);
 
+			// a save that fails on a malformed row leaves the saved pattern as it was
+			Assert.ThrowsAny<Exception>(() => PostEdit(site, "ENT", "T12平日", "T12平日", "*01,01,02,0,A,,001,一面,B,A,001,一面／*02,01,01／"));
+			Assert.Equal(new[] { "01,A,01,02,0,001", "01,B,A,01,02,0,000", "02,A,01,01,5,002", "02,B,01,01,5,003" }, Pattern("T12平日"));
+			Assert.Equal(1L, Site.Scalar("select count(*) from mPatternName where NewsID='01' and MediaID='21' and PatternName='T12平日'"));
+
 			// change: the editor shows the saved pages; insert a page before page 2, delete page 1, save under a new name
 			html = site.Get(Edit + "?NID=01&MID=21&PatternName=" + Uri.EscapeDataString("T12平日"));
 			Assert.Contains("name=\"GenreName_1_1\" value=\"社会\"", html);
@@ -74,6 +79,10 @@ namespace PELMERIO.Tests
 			Assert.Empty(Pattern("T12土曜"));
 			Assert.Equal(0L, Site.Scalar("select count(*) from mPatternName where NewsID='01' and MediaID='21'"));
 			Assert.DoesNotContain("T12土曜", site.Get("Master/mPattern/mPattern.aspx?NID=01&MID=21"));
+
+			// the editor opens for a media saved without a name
+			Site.Exec("update mMedia set MediaName=null where NewsID='01' and MediaID='21'");
+			Assert.Contains("name=\"AddNew\" value=\"True\"", site.Get(Edit + "?NID=01&MID=21&PatternName="));
 		}
 
 		static string Schedule() =>

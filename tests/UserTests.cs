@@ -62,6 +62,12 @@ namespace PELMERIO.Tests
 			string html = site.Post("Master/mUser/mUserEntry.aspx", "UID", "", "ACTION", "", "UserID", "t13_b", "UserName", "別人", "Password", "x", "chkEditUser", "1");
 			Assert.Contains("既に同じ名前にユーザーが登録されています", html);
 			Assert.Equal(new[] { "既存", "pw", "1", null }, Site.Rows("select UserName,Password,CanOutput,CanEditUser from mUsers where UserID='t13_b'")[0]);
+
+			// renaming another user to the taken ID fails: the page says so, without the exception or the SQL
+			Site.Exec("insert into mUsers (UserID,UserName,Password) values ('t13_c','改名','pw')");
+			html = site.Post("Master/mUser/mUserEntry.aspx", "UID", "t13_c", "ACTION", "", "UserID", "t13_b", "UserName", "改名", "Password", "pw");
+			Assert.Equal("クエリーの実行に失敗しました。", html.Trim());
+			Assert.Equal("改名", Site.Scalar("select UserName from mUsers where UserID='t13_c'"));
 		}
 	}
 }

@@ -73,6 +73,25 @@ namespace PELMERIO.Tests
 				Assert.Contains("面 01 版 01", view);
 				Assert.Contains("面 02 版 01", view);
 			}
+
+			// a section typed in full-width digits matches nothing, and the day view still shows the others
+			string mixed = Flat(site.Get("ViewSchedule/ScheduleFindR.aspx?NewsID=01&DateType=2&MediaGroup=" + Uri.EscapeDataString("'61'")
+				+ "&SectionGroup=" + Uri.EscapeDataString("02 ０１") + "&DateBegin=2061/01/01&DateEnd=2061/01/31"));
+			Assert.DoesNotContain("<td>123</td>", mixed);
+			string day = site.Get("ViewSchedule/" + Link(mixed, "ScheduleViewR1.aspx"));
+			Assert.Contains("面 02 版 01", day);
+			Assert.DoesNotContain("面 01 版 01", day);
+		}
+
+		[Fact]
+		public void ScheduleViewShowsALastPageWithFewerProcessesThanTheMedia()
+		{
+			MakeIssue();
+			Site.Exec("insert into tPages (NewsID, MediaID, NewsDate, SectionID, EditionID, PageID, ProcessID, GenreID, StyleID, ColorID, AdvertHeight) values "
+				+ "('01', '61', '2061-01-05', '01', '01', '03', 'A', '102', '01', '61', 2)");
+			string view = Flat(Site.Admin().Get("ViewSchedule/ScheduleViewR1.aspx?NewsID=01&MediaGroup=" + Uri.EscapeDataString("'61'") + "&NewsDate=2061/01/05"));
+			Assert.Contains("<td>B</td><td></td><td>社会</td><td>0</td><td>0</td></tr>", view);
+			Assert.Contains("<tr><td>03</td><td>通常</td><td>2</td><td>CK</td><td>A</td><td></td><td>社会</td><td>0</td><td>0</td></tr>", view);
 		}
 
 		[Fact]

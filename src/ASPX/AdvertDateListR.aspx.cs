@@ -44,9 +44,9 @@ namespace PELMERIO.ASPX
 			m_strSectionID	= Request["SID"] ;
 			m_strEditionID	= Request["EID"] ;
 
-			if ( m_strDateBegin == "" )
+			if ( m_strDateBegin == null || m_strDateBegin == "" )
 				m_strDateBegin = DateTime.Today.ToString("yyyy/MM/dd") ;
-			if ( m_strDateEnd == "" )
+			if ( m_strDateEnd == null || m_strDateEnd == "" )
 				m_strDateEnd = DateTime.Today.AddDays(7).ToString("yyyy/MM/dd") ;
 
             LoadInitialData();
@@ -64,7 +64,7 @@ namespace PELMERIO.ASPX
 			m_sqlCmd.Parameters.Clear() ;
 			AddParameter(m_sqlCmd.Parameters, "NID", m_strNewsID) ;
 			AddParameter(m_sqlCmd.Parameters, "MID", m_strMediaID) ;
-			m_sqlCmd.CommandText = "select MediaName from mMedia where NewsID=:NID" 
+			m_sqlCmd.CommandText = "select nvl(MediaName,' ') from mMedia where NewsID=:NID" 
 				+ "   and MediaID=:MID " ;
 			m_strMediaName = (String)m_sqlCmd.ExecuteScalar() ;
 

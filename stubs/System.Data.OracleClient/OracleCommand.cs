@@ -10,6 +10,7 @@ namespace System.Data.OracleClient
 	{
 		string commandText;
 		OracleConnection connection;
+		OracleTransaction transaction;
 		readonly OracleParameterCollection parameters = new OracleParameterCollection();
 
 		public OracleCommand()
@@ -42,6 +43,12 @@ namespace System.Data.OracleClient
 		{
 			get { return connection; }
 			set { connection = value; }
+		}
+
+		public OracleTransaction Transaction
+		{
+			get { return transaction; }
+			set { transaction = value; }
 		}
 
 		public OracleParameterCollection Parameters
@@ -78,6 +85,8 @@ namespace System.Data.OracleClient
 			if (connection == null || connection.Inner == null)
 				throw new InvalidOperationException("The connection is not open.");
 			MySqlCommand cmd = new MySqlCommand(OracleSql.Translate(commandText), connection.Inner);
+			if (transaction != null)
+				cmd.Transaction = transaction.Inner;
 			foreach (OracleParameter p in parameters)
 				cmd.Parameters.AddWithValue("@" + p.ParameterName.ToLowerInvariant(), p.BoundValue());
 			return cmd;

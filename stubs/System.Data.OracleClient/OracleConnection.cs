@@ -31,6 +31,13 @@ namespace System.Data.OracleClient
 				cmd.ExecuteNonQuery();
 		}
 
+		public OracleTransaction BeginTransaction()
+		{
+			if (inner == null)
+				throw new InvalidOperationException("The connection is not open.");
+			return new OracleTransaction(inner.BeginTransaction());
+		}
+
 		public void Close()
 		{
 			if (inner != null)

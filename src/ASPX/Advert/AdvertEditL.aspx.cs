@@ -48,7 +48,7 @@ namespace PELMERIO.ASPX.Advert
 			m_strNewsID		= Request["NID"];
 			m_strMediaID	= Request["MID"];
 			m_strRegionID	= Request["RID"];
-			m_strDateType	= Request["DTE"];
+			m_strDateType	= Request["DTP"];
 			m_strDateBegin	= Request["DTB"];
 			m_strDateEnd	= Request["DTE"] ;
 			m_strNewsDate	= Request["NDT"];
@@ -161,6 +161,7 @@ namespace PELMERIO.ASPX.Advert
 				+ "   and MediaID=:MID"
 				+ "  and NewsDate=:NDT"
 				+ "  and SectionID < :SID" 
+				+ "  and EditionID = :EID"
 				+ "  group by EditionID  " ;
 
 			m_sqlCmd.Parameters.Clear() ;
@@ -168,6 +169,7 @@ namespace PELMERIO.ASPX.Advert
 			AddParameter(m_sqlCmd.Parameters, "MID", m_strMediaID) ;
 			AddParameter(m_sqlCmd.Parameters, "NDT", m_strNewsDate) ;
 			AddParameter(m_sqlCmd.Parameters, "SID", m_strSectionID) ;
+			AddParameter(m_sqlCmd.Parameters, "EID", m_strEditionID) ;
 			m_sqlCmd.CommandText = strSQL ;
 			m_sqlDR = m_sqlCmd.ExecuteReader();
 			if ( m_sqlDR.Read() )

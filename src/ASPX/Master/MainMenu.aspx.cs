@@ -146,7 +146,7 @@ namespace PELMERIO
 				//パスワードの取得
 				strPsw = ((string)m_sqlDR["Password"]).Trim();
 				//パスワードのチェック
-				if (strPsw.Trim()!=p_strPassword.Trim())
+				if (p_strPassword == null || strPsw.Trim()!=p_strPassword.Trim())
 				{
 					m_sqlDR.Close();
 					Session["ErrorMessage"] = "パスワードが一致しません｡";

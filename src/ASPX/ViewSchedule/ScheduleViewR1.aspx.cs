@@ -100,16 +100,19 @@ namespace PELMERIO.ASPX.ViewSchedule
 		public DataTable LoadMediaInfo()
 		{
 			string strSql;
+			ArrayList arParams = new ArrayList();
 			strSql =
 				"select distinct MediaID, nvl(MediaName,' ') MediaName, ProcessCount " +
 				" from mMedia " +
 				" where NewsID=:pNewsID " +
-				"   and MediaID in (" + m_strMediaGroup + ") " +
+				"   and MediaID in (" + ScheduleFindR.BindList(arParams, "MediaGroup", m_strMediaGroup) + ") " +
 				"   order by MediaID ";
 
 			System.Data.OracleClient.OracleDataAdapter oda =
 				new System.Data.OracleClient.OracleDataAdapter(strSql, Constants.IDS_CONNECTION);
 			AddParameter(oda.SelectCommand, "pNewsID", m_strNewsID);
+			foreach (System.Data.OracleClient.OracleParameter oParam in arParams)
+				oda.SelectCommand.Parameters.Add(oParam);
 			DataTable dt = new DataTable();
 			oda.Fill(dt);
 
@@ -122,6 +125,7 @@ namespace PELMERIO.ASPX.ViewSchedule
 		public DataTable LoadSectionInfo(string p_strMediaID)
 		{
 			string strSql;
+			ArrayList arParams = new ArrayList();
 			strSql =
 				"select distinct t1.SectionID,t1.EditionID, " +
 				" decode(nvl(t2.FixedID,0),'1','true','false')  FixedID " +
@@ -134,7 +138,7 @@ namespace PELMERIO.ASPX.ViewSchedule
 				"    and t1.NewsID = :pNewsID " +
 				"     and t1.MediaID = :pMediaID " +
 				"    and t1.NewsDate = :pNewsDate " +
-				"    and t1.SectionID in (" + m_strSectionGroup + ") " +
+				"    and t1.SectionID in (" + ScheduleFindR.BindList(arParams, "SectionGroup", m_strSectionGroup) + ") " +
 				"    order by t1.SectionID,t1.EditionID ";
 
 			System.Data.OracleClient.OracleDataAdapter oda =
@@ -142,6 +146,8 @@ namespace PELMERIO.ASPX.ViewSchedule
 			AddParameter(oda.SelectCommand, "pNewsID", m_strNewsID);
 			AddParameter(oda.SelectCommand, "pMediaID", p_strMediaID);
 			AddParameter(oda.SelectCommand, "pNewsDate", m_strNewsDate);
+			foreach (System.Data.OracleClient.OracleParameter oParam in arParams)
+				oda.SelectCommand.Parameters.Add(oParam);
 			DataTable dt = new DataTable();
 			oda.Fill(dt);
 
@@ -234,23 +240,26 @@ namespace PELMERIO.ASPX.ViewSchedule
 			m_arNewsData.Clear();
 			int i = 1;
 			int n = 0; ;
-			while (m_sqlDR.Read())
+			bool bRead = m_sqlDR.Read();
+			while (bRead)
 			{
 				//１ページ目の１行目
-				string str = (string)m_sqlDR[0];
+				string strPageID = (string)m_sqlDR[0];
+				string str = strPageID;
 				for (n = 1; n < 12; n++)
 				{
 					str =  str + "," + m_sqlDR[n];
 				}
-				//そのページの記事がp_nProcessCountより少ないとき
-				for (; i < p_nProcessCount; i++)
+				bRead = m_sqlDR.Read();
+				//そのページの記事がp_nProcessCountより少ないとき（結果の終わりか次のページの行で止める）
+				for (; i < p_nProcessCount && bRead && (string)m_sqlDR[0] == strPageID; i++)
 				{
 
-					m_sqlDR.Read();
 					for (n = 7; n < 12; n++)
 					{
 						str = str + "," + m_sqlDR[n];
 					}
+					bRead = m_sqlDR.Read();
 
 				}
 				i = 1;

@@ -45,7 +45,7 @@ namespace PELMERIO.ASPX
 			if( m_strDateType == null || m_strDateType.Trim()=="" ) m_strDateType = "2";
 
 			// 新聞を読み出す
-			m_sqlCmd.CommandText = "select NewsName from mNewsName where NewsID=:NewsID ";
+			m_sqlCmd.CommandText = "select nvl(NewsName,' ') from mNewsName where NewsID=:NewsID ";
 			m_sqlCmd.Parameters.Clear();
 			AddParameter(m_sqlCmd, "NewsID", m_strNewsID);
 			m_strNewsName = (string)m_sqlCmd.ExecuteScalar();

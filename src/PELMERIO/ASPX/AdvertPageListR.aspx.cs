@@ -183,7 +183,7 @@ namespace PELMERIO.ASPX
 		private void LoadInitialData()
 		{
 			// 媒体名を取得
-			m_sqlCmd.CommandText= "select MediaName from mMedia " +
+			m_sqlCmd.CommandText= "select nvl(MediaName,' ') from mMedia " +
 				" where NewsID=:NewsID " +
 				" and MediaID=:MediaID";
 			m_sqlCmd.Parameters.Clear();

@@ -73,7 +73,7 @@ namespace PELMERIO
 			string		strSQL;
 			bool		bRes;
 
-			strSQL = "select MediaID,MediaName, ProcessCount "
+			strSQL = "select MediaID,nvl(MediaName,' ') MediaName, ProcessCount "
 					+ " from mMedia "
 					+ " where NewsID=:NewsID"
 					+ " and MediaID=:MediaID ";

@@ -111,7 +111,7 @@ namespace PELMERIO
 		private void LoadInitialData()
 		{
 			//紙名情報
-			m_sqlCmd.CommandText = "select NewsName " 
+			m_sqlCmd.CommandText = "select nvl(NewsName,' ') " 
 				+ "from mNewsName "
 				+ "where NewsID=:NewsID "
 				;
@@ -122,7 +122,7 @@ namespace PELMERIO
 			// 版情報
 			#region	版表示名対応
 			m_strMediaName = "";
-			string strSQL = "select nvl(MediaName,'') MediaName, nvl(ProcessCount,0) ProcessCount, " +
+			string strSQL = "select nvl(MediaName,' ') MediaName, nvl(ProcessCount,0) ProcessCount, " +
 					"nvl(StageCount,'0') StageCount, nvl(PressInterval,'" 
 					+ Constants.IDS_PRESSINTERVAL_SPECIAL + "') PressInterval, "
 					+ " nvl(SwitchGenreList,'') SwitchGenreList " 

@@ -52,7 +52,7 @@ namespace PELMERIO.ASPX.Duplicate
 		private void GetMeiaNameRegionName()
 		{
 			string strSQL = 
-				"SELECT A.REGIONNAME as RegionName, B.MEDIANAME as MEDIANAME "+
+				"SELECT A.REGIONNAME as RegionName, nvl(B.MEDIANAME,' ') as MEDIANAME "+
 				" FROM MREGION A, MMEDIA B "+
 				" WHERE A.NEWSID = B.NEWSID "+
 				"   AND A.MEDIAID = B.MEDIAID "+

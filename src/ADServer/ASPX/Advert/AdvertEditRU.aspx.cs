@@ -216,6 +216,7 @@ namespace PELMERIO.ASPX.Advert
 						"	and RegionID=:RID " +
 						"	and NewsDate=:NDT " +
 						"	and SectionID < :SID " +
+						"	and EditionID = :EID " +
 						" group by EditionID " +
 						"";
 			m_sqlCmd.CommandText	= strSQL;
@@ -225,6 +226,7 @@ namespace PELMERIO.ASPX.Advert
 			AddParam(m_sqlCmd.Parameters, "RID", m_strRegionID);
 			AddParam(m_sqlCmd.Parameters, "NDT", m_strNewsDate);
 			AddParam(m_sqlCmd.Parameters, "SID", m_strSectionID);
+			AddParam(m_sqlCmd.Parameters, "EID", m_strEditionID);
 			m_sqlDR					= m_sqlCmd.ExecuteReader();
 			if(m_sqlDR.Read())	m_nPageOffset = System.Convert.ToInt32(m_sqlDR["PageCount"]);
 			m_sqlDR.Close();

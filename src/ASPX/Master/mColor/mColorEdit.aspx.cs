@@ -128,7 +128,7 @@ namespace PELMERIO.ASPX.Master.mColor
 			}else{
 				//新聞名称を獲得
 				m_sqlCmd.Parameters.Clear();
-				m_sqlCmd.CommandText="select NewsName from mNewsName "
+				m_sqlCmd.CommandText="select nvl(NewsName,' ') from mNewsName "
 									+"where NewsID=:NewsID ";
 				AddParam("NewsID",m_strNewsID);
 				m_strNewsName=(string)m_sqlCmd.ExecuteScalar();

@@ -44,14 +44,14 @@ namespace PELMERIO.ASPX.Master.mGenre
 			
 			//新聞名称
 			m_sqlCmd.Parameters.Clear();
-			m_sqlCmd.CommandText="select NewsName from mNewsName "
+			m_sqlCmd.CommandText="select nvl(NewsName,' ') from mNewsName "
 								+"where NewsID=:NewsID ";
 			AddParam("NewsID",m_strNewsID);
 			m_strNewsName=(string)m_sqlCmd.ExecuteScalar();
 			
 			//媒体名称
 			m_sqlCmd.Parameters.Clear();
-			m_sqlCmd.CommandText="select MediaName from mMedia "
+			m_sqlCmd.CommandText="select nvl(MediaName,' ') from mMedia "
 								+"where NewsID=:NewsID "
 								+"and MediaID=:MediaID ";
 			AddParam("NewsID",m_strNewsID);

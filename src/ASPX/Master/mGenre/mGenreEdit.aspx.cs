@@ -91,7 +91,7 @@ namespace PELMERIO.ASPX.Master.mGenre
 		{
 			//新聞名称を獲得
 			m_sqlCmd.Parameters.Clear();
-			m_sqlCmd.CommandText="select NewsName "
+			m_sqlCmd.CommandText="select nvl(NewsName,' ') "
 								+" from mNewsName"
 								+" where NewsID=:NewsID ";
 			AddParam("NewsID",m_strNewsID);
@@ -99,7 +99,7 @@ namespace PELMERIO.ASPX.Master.mGenre
 
 			//媒体名称を獲得
 			m_sqlCmd.Parameters.Clear();
-			m_sqlCmd.CommandText="select MediaName "
+			m_sqlCmd.CommandText="select nvl(MediaName,' ') "
 								+" from mMedia"
 								+" where NewsID=:NewsID"
 								+" and MediaID=:MediaID ";

@@ -32,7 +32,7 @@ namespace PELMERIO.ASPX.Master.mGenre
 				m_strNewsID=Constants.IDS_NEWSID;
 			
 			m_sqlCmd.Parameters.Clear();
-			m_sqlCmd.CommandText="select NewsName,DeviceID from mNewsName "
+			m_sqlCmd.CommandText="select nvl(NewsName,' '),DeviceID from mNewsName "
 								+"where NewsID=:NewsID ";
 			AddParam("NewsID",m_strNewsID);
 			m_strNewsName=(string)m_sqlCmd.ExecuteScalar();

@@ -39,7 +39,7 @@ namespace PELMERIO.ASPX.Master.mMedia
 			if (m_strNewsID == null || m_strNewsID.Trim () == "") 
 				m_strNewsID = Constants.IDS_NEWSID;
 
-			m_sqlCmd.CommandText = "select NewsName,DeviceID from mNewsName " +
+			m_sqlCmd.CommandText = "select nvl(NewsName,' '),DeviceID from mNewsName " +
 				"where NewsID=:NewsID " ;
 			SetNewsIDParameter () ;
 			m_strNewsName = ( string ) m_sqlCmd.ExecuteScalar () ;

@@ -77,7 +77,7 @@ namespace PELMERIO.ASPX.Master.mMedia
 				Response.End();
 			}
 
-			m_sqlCmd.CommandText = "select NewsName from mNewsName " +
+			m_sqlCmd.CommandText = "select nvl(NewsName,' ') from mNewsName " +
 				"where NewsID=:NewsID ";
 			m_sqlCmd.Parameters.Clear () ;
 			AddParameter ( "NewsID", m_strNewsID ) ;

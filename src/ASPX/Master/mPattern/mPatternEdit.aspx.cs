@@ -182,7 +182,7 @@ namespace PELMERIO.ASPX.Master.mPattern
 			this.m_strNewsName = ((string)this.m_sqlCmd.ExecuteScalar()).Trim();
 
 			string strSQL = 
-				"select nvl(MediaName,'') MediaName, "
+				"select nvl(MediaName,' ') MediaName, "
 				+"nvl(ProcessCount,0) ProcessCount, nvl(StageCount,0) StageCount "
 				+" from mMedia "
 				+" where NewsID=:NewsID "
@@ -199,6 +199,7 @@ namespace PELMERIO.ASPX.Master.mPattern
 				this.m_nProcessCount = Convert.ToInt16( this.m_sqlDR["ProcessCount"] );
 				this.m_nStageCount = Convert.ToInt16( this.m_sqlDR["StageCount"] );
 			}
+			this.m_sqlDR.Close();
 
 			LoadStyle();
 			LoadColor();
@@ -443,6 +444,9 @@ namespace PELMERIO.ASPX.Master.mPattern
 			string[]	arRow;
 			int			j;
 
+			//削除から登録までを一つのトランザクションにする（途中で失敗すれば接続を閉じるときにロールバック）
+			this.m_sqlCmd.Transaction = this.m_sqlConn.BeginTransaction();
+
 			//既存キー3項目で依存関係が3回ネストしているもの全てを削除
 			strSQL = "delete from mPattern "
 				+" where NewsID=:NewsID "
@@ -522,6 +526,7 @@ namespace PELMERIO.ASPX.Master.mPattern
 			this.m_sqlCmd.Parameters.Clear();
 			AddParameter( this.m_sqlCmd, "NewsID", this.m_strNewsID );
 			this.m_sqlCmd.ExecuteNonQuery();
+			this.m_sqlCmd.Transaction.Commit();
 
 			Response.Write(" <script language='jscript'>window.opener.goBack();");
 			Response.Write("window.close();</script>");

@@ -33,7 +33,7 @@ namespace PELMERIO.ASPX.Master.mPattern
 			{this.m_strNewsID = Constants.IDS_NEWSID;}
 
 			//新聞名
-			this.m_sqlCmd.CommandText =	"select NewsName,DeviceID from mNewsName where NewsID=:NewsID ";
+			this.m_sqlCmd.CommandText =	"select nvl(NewsName,' '),DeviceID from mNewsName where NewsID=:NewsID ";
 			this.m_sqlCmd.Parameters.Clear();
 			AddParameter( this.m_sqlCmd, "NewsID", this.m_strNewsID );
 			this.m_strNewsName = (string)this.m_sqlCmd.ExecuteScalar();

@@ -42,13 +42,13 @@ namespace PELMERIO.ASPX.Master.mStyle
 			m_strNewsID = Request["NID"];
 			m_strMediaID = Request["MID"];
 
-			m_sqlCmd.CommandText = "select NewsName,DeviceID from mNewsName " +
+			m_sqlCmd.CommandText = "select nvl(NewsName,' '),DeviceID from mNewsName " +
 				"where NewsID=:NewsID " ;
 			m_sqlCmd.Parameters.Clear () ;
 			AddParameter ( m_sqlCmd, "NewsID", m_strNewsID ) ;
 			m_strNewsName = ( string ) m_sqlCmd.ExecuteScalar () ;
 
-			m_sqlCmd.CommandText = "select MediaName from mMedia " +
+			m_sqlCmd.CommandText = "select nvl(MediaName,' ') from mMedia " +
 				"where NewsID=:NewsID and MediaId = :MediaID ";
 			m_sqlCmd.Parameters.Clear () ;
 			AddParameter ( m_sqlCmd, "NewsID", m_strNewsID ) ;

@@ -169,9 +169,9 @@ namespace PELMERIO.ASPX.Master.mUser
 			{
 				m_sqlCmd.ExecuteNonQuery();
 			}
-			catch( System.Exception e1 )
+			catch( System.Exception )
 			{
-				Response.Write("クエリーの実行に失敗しました。" +"<hr width='100%'>"+ e1.ToString() + "<hr width='100%'>"+ strCmd );
+				Response.Write("クエリーの実行に失敗しました。");
 				Response.End();
 			}
 

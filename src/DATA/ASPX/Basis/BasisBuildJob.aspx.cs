@@ -164,7 +164,7 @@ namespace PELMERIO.ASPX.Basis
 			// 媒体情報を取得
 			///////////////////////////////////////////////////////////////////////
 
-			strSQL = "select nvl(MediaName,'') as MediaName, " 
+			strSQL = "select nvl(MediaName,' ') as MediaName, " 
 				+ " nvl(ProcessCount,1) as ProcessCount, "
 				+ " nvl(GuidelinePath,' ') as GuidelinePath, "
 				+ " nvl(PaperHeight,0) as PaperHeight, "

@@ -913,7 +913,7 @@ namespace PELMERIO.ASPX.Duplicate
 						strBuffer = strBuffer.Replace("#PAGE#",Common.ToWide(p_strPageID));
 						strBuffer = strBuffer.Replace("#FILENAME#",strBottomAdvertFile2);
 						strBuffer = strBuffer.Replace("#LEFT#",((double)m_nSpreadOriginX/(double)100).ToString("0.00"));
-						strBuffer = strBuffer.Replace("#TOP#",((double)p_nLocateTop/(double)100).ToString("0.00"));
+						strBuffer = strBuffer.Replace("#TOP#",((double)nLocateTop/(double)100).ToString("0.00"));
 						
 						mTextWriter.WriteLine(strBuffer);
 						nRecordCount++;
@@ -928,7 +928,7 @@ namespace PELMERIO.ASPX.Duplicate
 
 			//tAdvertより、インナー広告のファイル名と、座標を取得する
 			string strSQL2 =
-				"select nvl(t1.FileName,'') FileName, nvl(t2.LocateLeft,0)LocateLeft, nvl(t2.LocateTop,0)LocateTop " +
+				"select nvl(t1.FileName,' ') FileName, nvl(t2.LocateLeft,0)LocateLeft, nvl(t2.LocateTop,0)LocateTop " +
 				" from tAdvert t1 " + 
 				" left join mAdvertLocation t2 " +
 				" on t1.NewsID = t2.NewsID " +

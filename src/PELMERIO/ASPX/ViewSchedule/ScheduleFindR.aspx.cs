@@ -153,7 +153,7 @@ namespace PELMERIO.ASPX.ViewSchedule
 		/// <summary>
 		/// カンマ区切りの値をバインド変数に展開
 		/// </summary>
-		private static string BindList(ArrayList p_arParams, string p_strPrefix, string p_strList)
+		internal static string BindList(ArrayList p_arParams, string p_strPrefix, string p_strList)
 		{
 			ArrayList	arItems	= new ArrayList();
 			string	strItem	= "";

@@ -43,8 +43,8 @@ namespace PELMERIO
 
 			//mNewsName読込
 
-			string strSQLMain = "select nvl(NewsName,'') as NewsName," +
-				"nvl(DateType,'') as DateType from mNewsName " +
+			string strSQLMain = "select nvl(NewsName,' ') as NewsName," +
+				"nvl(DateType,' ') as DateType from mNewsName " +
 				" where NewsID=:NewsID ";
 			m_sqlCmd.CommandText = strSQLMain;
 			m_sqlCmd.Parameters.Clear();

@@ -55,8 +55,8 @@ namespace PELMERIO
 		private void LoadInitialData()
 		{
 			// 紙名情報取得
-			string strSQLMain = "select nvl(NewsName,'') as NewsName,"
-				+ "nvl(DateType,'') as DateType from mNewsName "
+			string strSQLMain = "select nvl(NewsName,' ') as NewsName,"
+				+ "nvl(DateType,' ') as DateType from mNewsName "
 				+ " where NewsID=:NewsID ";
 			m_sqlCmd.CommandText = strSQLMain;
 			m_sqlCmd.Parameters.Clear();
@@ -81,7 +81,7 @@ namespace PELMERIO
 			// 媒体情報取得
 			//----------------------------------
 			strSQLMain = "select nvl(PressInterval,'"+Constants.IDS_PRESSINTERVAL_SPECIAL+"')PressInterval, "
-				+ " nvl(MediaName,'')MediaName "
+				+ " nvl(MediaName,' ')MediaName "
 				+ " from mMedia "
 				+ " where NewsID=:NewsID "
 				+ "  and MediaID=:MediaID ";

@@ -57,8 +57,8 @@ namespace PELMERIO
 			//----------------------------------
 			// 紙名情報取得
 			//----------------------------------
-			strSQLMain = "select nvl(NewsName,'') as NewsName,"
-				+ "nvl(DateType,'') as DateType from mNewsName "
+			strSQLMain = "select nvl(NewsName,' ') as NewsName,"
+				+ "nvl(DateType,' ') as DateType from mNewsName "
 				+ " where NewsID=:NewsID ";
 			m_sqlCmd.CommandText = strSQLMain;
 			m_sqlCmd.Parameters.Clear();
@@ -78,7 +78,7 @@ namespace PELMERIO
 			//----------------------------------
 			// 媒体情報取得
 			//----------------------------------
-			strSQLMain = "select MediaID,MediaName"
+			strSQLMain = "select MediaID,nvl(MediaName,' ') MediaName"
 				+ " from mMedia "
 				+ " where NewsID=:NewsID "
 				+ "  and MediaID=:MediaID ";

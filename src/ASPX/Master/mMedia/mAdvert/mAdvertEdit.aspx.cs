@@ -69,11 +69,21 @@ namespace PELMERIO.ASPX.Master.mMedia.mAdvert
 				{
 					m_strLocateName = Request["txtLocateName"];
 					m_strExternalID = Request["txtExternalID"];
-					m_nStages = Convert.ToByte ( Request["txtStages"] ) ;
-					m_nLeft = (int) Math.Round ( Convert.ToDouble ( Request["txtLeft"] ) * 100 ) ;
-					m_nTop = (int) Math.Round ( Convert.ToDouble ( Request["txtTop"] ) * 100 ) ;
-					m_nFrameTop = (int) Math.Round ( Convert.ToDouble ( Request["txtFrameTop"] ) * 100 ) ;
-					m_nFrameHeight = (int) Math.Round ( Convert.ToDouble ( Request["txtFrameHeight"] ) * 100 ) ;
+					try
+					{
+						m_nStages = Convert.ToByte ( Request["txtStages"] ) ;
+						m_nLeft = (int) Math.Round ( Convert.ToDouble ( Request["txtLeft"] ) * 100 ) ;
+						m_nTop = (int) Math.Round ( Convert.ToDouble ( Request["txtTop"] ) * 100 ) ;
+						m_nFrameTop = (int) Math.Round ( Convert.ToDouble ( Request["txtFrameTop"] ) * 100 ) ;
+						m_nFrameHeight = (int) Math.Round ( Convert.ToDouble ( Request["txtFrameHeight"] ) * 100 ) ;
+					}
+					catch ( SystemException )
+					{
+						// 数値でない入力は登録せず、入力画面へ戻す
+						Response.Write ( "<center><font size='+1' color='red'><b>段数・位置は数値で入力してください｡</b></font><br><br>" +
+							"<input type='button' value='&nbsp;戻る&nbsp;' onclick='history.back()'></center>" ) ;
+						Response.End () ;
+					}
 					m_strPageStyle = Request["PageStyle"];
 
 					m_sqlCmd.CommandText = "select count(LocateID) from mAdvertLocation " +
@@ -133,13 +143,13 @@ namespace PELMERIO.ASPX.Master.mMedia.mAdvert
 				Response.End();
 			}
 
-			m_sqlCmd.CommandText = "select NewsName from mNewsName " +
+			m_sqlCmd.CommandText = "select nvl(NewsName,' ') from mNewsName " +
 	                        "where NewsID=:NewsID";
 			m_sqlCmd.Parameters.Clear () ;
 			AddParameter ( "NewsID", m_strNewsID ) ;
 			m_strNewsName = (string) m_sqlCmd.ExecuteScalar () ;
 
-			m_sqlCmd.CommandText = "select MediaName from mMedia " +
+			m_sqlCmd.CommandText = "select nvl(MediaName,' ') from mMedia " +
 					"where NewsID=:NewsID" +
 					" and MediaID=:MediaID ";
 			m_sqlCmd.Parameters.Clear () ;

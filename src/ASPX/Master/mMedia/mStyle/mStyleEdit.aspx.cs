@@ -58,7 +58,7 @@ namespace PELMERIO.ASPX.Master.mMedia.mStyle
 
 		private void LoadInitialData () 
 		{
-			m_sqlCmd.CommandText = "select A.NewsName, B.MediaName " +
+			m_sqlCmd.CommandText = "select nvl(A.NewsName,' ') NewsName, nvl(B.MediaName,' ') MediaName " +
 					" from mNewsName A, mMedia B " +
 					" where A.NEWSID = B.NEWSID " +
 					"   and A.NEWSID=:NewsID " +

@@ -72,7 +72,7 @@ namespace PELMERIO
             // 媒体名称等を取得
             // 
             string strSQL = ""
-                + "select MediaName,MediaID from mMedia "
+                + "select nvl(MediaName,' '),MediaID from mMedia "
                 + " where NewsID=:NewsID "
                 + " and MediaID=:MediaID ";
             m_sqlCmd.Parameters.Clear();

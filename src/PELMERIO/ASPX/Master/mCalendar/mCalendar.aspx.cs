@@ -42,7 +42,7 @@ namespace PELMERIO.ASPX.Master.mCalendar
 			String Act			= Request["ACT"];
 			if((Act == null)||((Act != "ENT")&&(Act != "MAK")))
 			{
-				m_sqlCmd.CommandText = "select NewsName,DeviceID from mNewsName where NewsID=:NewsID";
+				m_sqlCmd.CommandText = "select nvl(NewsName,' '),DeviceID from mNewsName where NewsID=:NewsID";
 				m_sqlCmd.Parameters.Clear();
 				m_sqlCmd.Parameters.Add(Param("NewsID", m_strNewsID));
 				m_strNewsName		=(String)m_sqlCmd.ExecuteScalar();

@@ -42,12 +42,12 @@ namespace PELMERIO.ASPX.Master.mCalendar
 
 			if((Act == null)||(Act.Trim() != "ENT"))
 			{
-				m_sqlCmd.CommandText="select NewsName,DeviceID from mNewsName where NewsID=:NewsID";
+				m_sqlCmd.CommandText="select nvl(NewsName,' '),DeviceID from mNewsName where NewsID=:NewsID";
 				m_sqlCmd.Parameters.Clear();
 				m_sqlCmd.Parameters.Add(Param("NewsID", m_strNewsID));
 				m_strNewsName		=(String)m_sqlCmd.ExecuteScalar();
 
-				m_sqlCmd.CommandText = "select MediaName from mMedia"
+				m_sqlCmd.CommandText = "select nvl(MediaName,' ') from mMedia"
 					+" where NewsID=:NewsID"
 					+"  and MediaID=:MediaID"
 					+" ";

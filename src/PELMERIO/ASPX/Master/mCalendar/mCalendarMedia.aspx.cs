@@ -28,7 +28,7 @@ namespace PELMERIO.ASPX.Master.mCalendar
 			m_strNewsID=Request["NID"];
 			if(m_strNewsID == null || m_strNewsID.Trim() == "") m_strNewsID = Constants.IDS_NEWSID;
 
-			m_sqlCmd.CommandText	= "select NewsName,DeviceID from mNewsName"
+			m_sqlCmd.CommandText	= "select nvl(NewsName,' '),DeviceID from mNewsName"
 				+" where NewsID=:NewsID";
 			m_sqlCmd.Parameters.Clear();
 			m_sqlCmd.Parameters.Add(Param("NewsID", m_strNewsID));

@@ -35,12 +35,12 @@ namespace PELMERIO.ASPX.Master.mPattern
 
 	        m_strMediaID = Request["MID"] ;
 
-			m_sqlCmd.CommandText = "select NewsName from mNewsName where NewsID=:pNewsID " ;
+			m_sqlCmd.CommandText = "select nvl(NewsName,' ') from mNewsName where NewsID=:pNewsID " ;
 			m_sqlCmd.Parameters.Clear () ;
 			AddParam( "pNewsID", m_strNewsID ) ;
 			m_strNewsName = (string)m_sqlCmd.ExecuteScalar() ;
 
-			m_sqlCmd.CommandText = "select MediaName from mMedia where NewsID=:pNewsID and MediaID=:pMediaID " ;
+			m_sqlCmd.CommandText = "select nvl(MediaName,' ') from mMedia where NewsID=:pNewsID and MediaID=:pMediaID " ;
 			m_sqlCmd.Parameters.Clear () ;
 			AddParam( "pNewsID", m_strNewsID ) ;
 			AddParam( "pMediaID", m_strMediaID ) ;

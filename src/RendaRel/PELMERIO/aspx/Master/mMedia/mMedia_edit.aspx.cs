@@ -113,7 +113,7 @@ namespace PELMERIO.ASPX.Master.mMedia
 		{
 			m_sqlCmd.Parameters.Clear() ;
 			AddParam( "NewsID", m_strNewsID ) ;
-			m_sqlCmd.CommandText = "select NewsName from mNewsName where NewsID=:NewsID " ;
+			m_sqlCmd.CommandText = "select nvl(NewsName,' ') from mNewsName where NewsID=:NewsID " ;
 			m_strNewsName = (string)m_sqlCmd.ExecuteScalar() ;
 
 			m_sqlCmd.Parameters.Clear() ;

@@ -30,11 +30,11 @@ namespace PELMERIO.ASPX.Master.mRegion
 
 			m_strNewsID = Request["NID"];
 			m_strMediaID = Request["MID"];
-			m_sqlCmd.CommandText = "select NewsName from mNewsName where NewsID=:pNewsID ";
+			m_sqlCmd.CommandText = "select nvl(NewsName,' ') from mNewsName where NewsID=:pNewsID ";
 			AddParameter( "pNewsID", m_strNewsID );
 			m_strNewsName = (string) m_sqlCmd.ExecuteScalar();
 
-			m_sqlCmd.CommandText = "select MediaName from mMedia where NewsID=:pNewsID and MediaID=:pMediaID ";
+			m_sqlCmd.CommandText = "select nvl(MediaName,' ') from mMedia where NewsID=:pNewsID and MediaID=:pMediaID ";
 			AddParameter( "pMediaID", m_strMediaID );
 			m_strMediaName = (string) m_sqlCmd.ExecuteScalar();
 

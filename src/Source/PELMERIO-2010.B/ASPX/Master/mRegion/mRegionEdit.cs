@@ -42,12 +42,12 @@ namespace PELMERIO.ASPX.Master.mRegion
 		{
 			string strSQL;
 
-			strSQL = "select NewsName from mNewsName where NewsID=:pNewsID ";
+			strSQL = "select nvl(NewsName,' ') from mNewsName where NewsID=:pNewsID ";
 			m_sqlCmd.CommandText = strSQL;
 			AddParameter( "pNewsID", m_strNewsID );
 			m_strNewsName = (string) m_sqlCmd.ExecuteScalar();
 
-			strSQL = "select MediaName from mMedia where NewsID=:pNewsID and MediaID=:pMediaID ";
+			strSQL = "select nvl(MediaName,' ') from mMedia where NewsID=:pNewsID and MediaID=:pMediaID ";
 			m_sqlCmd.CommandText = strSQL;
 			AddParameter( "pMediaID", m_strMediaID );
 			m_strMediaName = (string) m_sqlCmd.ExecuteScalar();

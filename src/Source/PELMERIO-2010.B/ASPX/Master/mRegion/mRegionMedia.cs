@@ -31,7 +31,7 @@ namespace PELMERIO.ASPX.Master.mRegion
 				m_strNewsID = Constants.IDS_NEWSID;
 
 			string strSQL;
-			strSQL = "select NewsName,DeviceID from mNewsName where NewsID=:pNewsID ";
+			strSQL = "select nvl(NewsName,' '),DeviceID from mNewsName where NewsID=:pNewsID ";
 			m_sqlCmd.CommandText = strSQL;
 			m_sqlCmd.Parameters.Add( new OracleParameter( "pNewsID", m_strNewsID ) );
 			m_strNewsName = (string) m_sqlCmd.ExecuteScalar();
