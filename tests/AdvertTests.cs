@@ -96,6 +96,17 @@ namespace PELMERIO.Tests
 			Assert.Equal(new[] { "03", "01", "01", "71", "M710105B501SOGO.eps", "t7広告主", "t7備考", "001" }, rows[2]);
 			Assert.Equal(new[] { "03", "02", "11", "71", "odd.eps", null, null, "001" }, rows[3]);
 			Assert.Null(PageLock("02"));
+
+			// a save whose user data is cut short fails and leaves the page's adverts as they were
+			Assert.ThrowsAny<Exception>(() => site.Get("Advert/AdvertEntry.aspx?" + Keys + "&PID=02&STL=03&GID=001&UD=" + Uri.EscapeDataString("1,01")));
+			Assert.Equal(rows, Adverts());
+
+			// a page with no inner advert rows posts no LD
+			site.Get("Advert/AdvertWait.aspx?ACT=OPEN&" + Keys + "&PID=04");
+			html = site.Get("Advert/AdvertEntry.aspx?" + Keys + "&PID=04&STL=01&GID=001&UD=" + Uri.EscapeDataString("1,01,71,M710105B504SOGO.eps,,"));
+			Assert.Contains("window.opener.OnBack(false)", html);
+			Assert.Equal(new[] { "04", "01", "01", "71", "M710105B504SOGO.eps", null, null, "001" }, Adverts()[4]);
+			Assert.Null(PageLock("04"));
 		}
 
 		[Fact]

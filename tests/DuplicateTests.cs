@@ -57,6 +57,11 @@ namespace PELMERIO.Tests
 			Assert.Contains("DuplicateListR.aspx?NewsID=01&amp;MediaID=81&amp;RegionID=01&amp;DateBegin=2081/01/01",
 				site.Get("Duplicate/DuplicateList.aspx?MediaID=81&DateBegin=2081/01/01&DateEnd=2081/01/31"));
 			Assert.Contains("<option value=81 >" + Name, site.Get("Duplicate/DuplicateListL.aspx?NewsID=01&MediaID=81&RegionID=01"));
+			Site.Exec("delete from mRegion where NewsID='01' and MediaID='82'");
+			Site.Exec("delete from mMedia where NewsID='01' and MediaID='82'");
+			Site.CopyMedia("82", "東&西<版>");
+			Site.Exec("insert into mRegion (NewsID,MediaID,RegionID,RegionName) values ('01','82','01','本紙')");
+			Assert.Contains("<option value=82 >東&amp;西&lt;版&gt;</option>", site.Get("Duplicate/DuplicateListL.aspx?NewsID=01&MediaID=81&RegionID=01"));
 			string dialog = "DuplicateDialog.aspx?NewsID=01&MediaID=81&RegionID=01&NewsDate=2081/01/10&SectionID=01&EditionID=01&SeriesID=100";
 			Assert.Contains(dialog, site.Get("Duplicate/DuplicateListR.aspx?" + Range));
 

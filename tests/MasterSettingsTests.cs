@@ -179,6 +179,10 @@ namespace PELMERIO.Tests
 			html = site.Post("DLG/OpenFILE.aspx", "ACT", "ENT", "Path", path, "txtTRG", "新しい表\r\n3行目");
 			Assert.Contains("window.close();", html);
 			Assert.Equal("新しい表\r\n3行目", Site.ReadSjis(path));
+
+			// a missing file's name goes into the alert as a script string
+			html = site.Get("DLG/OpenFILE.aspx?Name=TRG&TRG=" + Uri.EscapeDataString("#ROOT#t9/today's.txt"));
+			Assert.Contains("alert('指定されたファイル(today\\u0027s.txt)は存在しません。')", html);
 		}
 	}
 }

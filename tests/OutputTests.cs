@@ -74,6 +74,14 @@ namespace PELMERIO.Tests
 				"／試験／０３月０１日／総合／００１面：総合：Ａ１版:／００１面：総合：Ａ１版／:002:001:総合:001:1:0",
 				"／試験／０３月０１日／総合／００２面：総合：Ａ１版:／００２面：総合：Ａ１版／:003:001:総合:001:1:0" },
 				Site.ReadSjis(contents).Replace("\r", "").TrimEnd().Split('\n'));
+
+			// a list drawn before the genre was renamed: its marker no longer names the page's genre and is refused
+			Site.Exec("update mGenre set GenreName='総合面' where MediaID='51' and GenreID='001'");
+			var written = Directory.GetFiles(batch).Concat(Directory.GetFiles(queue)).ToHashSet();
+			done = site.Post("Output/OutputJob.aspx", "NewsID", "01", "MediaID", "51", "NewsDate", Date, "SectionID", "01",
+				"EditionID", "01", "Marker", "", "Marker", "01:A:総合:CMYK:01");
+			Assert.Contains("パラメータが正しくありません", done);
+			Assert.Equal(written, Directory.GetFiles(batch).Concat(Directory.GetFiles(queue)).ToHashSet());
 		}
 
 		[Fact]

@@ -79,7 +79,7 @@ namespace PELMERIO.Tests
 			html = site.Post("Schedule/PageEntry.aspx", "NewsID", "01", "MediaID", "31", "NewsDate", "2031/03/02", "SectionID", "01",
 				"EditionID", "01", "Fixed", "1", "DateType", "3", "DateBegin", "2031/03/01", "DateEnd", "2031/03/07", "ProcessCount", "2",
 				"PressName", "T3夕刊", "Modify", "変更", "PageInfo", info);
-			Assert.Contains("window.opener.parent.location.replace('ScheduleList.aspx?NewsID=01&MediaID=31&DateType=3&DateBegin=2031/03/01&DateEnd=2031/03/07')", html);
+			Assert.Contains("window.opener.parent.location.replace('ScheduleList.aspx?NewsID=01&MediaID=31&DateType=3&DateBegin=2031%2f03%2f01&DateEnd=2031%2f03%2f07')", html);
 			Assert.Equal(new[] { "01|A||001", "01|B|A|000", "02|A||002", "02|B||003", "03|A||000", "03|B||000" },
 				Site.Rows("select PageID,ProcessID,ReferProcessID,GenreID from tPages where MediaID='31' order by PageID,ProcessID").Select(r => string.Join("|", r)));
 			Assert.Equal(new[] { "1", "5", "T3夕刊", null }, Site.Rows("select FixedID,SendStatus,PressName,LockUser from tSchedule where MediaID='31'")[0]);

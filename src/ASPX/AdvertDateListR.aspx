@@ -5,7 +5,7 @@
 		<meta http-equiv="Content-Type" content="text/html; charset=utf-8">
 	</HEAD>
 	<body>
-		<h3><%= m_strMediaName %> <%= m_strRegionName %>　<%= m_strDateBegin %> ～ <%= m_strDateEnd %></h3>
+		<h3><%: m_strMediaName %> <%= m_strRegionName %>　<%= m_strDateBegin %> ～ <%= m_strDateEnd %></h3>
 		<table border="1">
 			<tr><th>発行日</th><th>セクション</th><th>版</th><th>号数</th><th>面数</th><th>確定</th><th>面建て中</th><th>広告入力中</th></tr>
 <% System.Data.OracleClient.OracleDataReader dr = LoadData();

@@ -14,7 +14,7 @@
 			<input type="hidden" name="EID" value="<%= m_strEditionID %>">
 			媒体<br>
 			<select name="MID">
-<% foreach (System.Data.DataRow dr in m_dtMedia.Rows) { string id = dr["MediaID"].ToString().Trim(); %>				<option value="<%= id %>"<%= id == m_strMediaID ? " selected" : "" %>><%= dr["MediaName"] %></option>
+<% foreach (System.Data.DataRow dr in m_dtMedia.Rows) { string id = dr["MediaID"].ToString().Trim(); %>				<option value="<%= id %>"<%= id == m_strMediaID ? " selected" : "" %>><%: dr["MediaName"] %></option>
 <% } %>			</select><br>
 			日付<br>
 			<input type="text" name="DTB" size="10" value="<%= m_strDateBegin %>"> ～<br>

@@ -29,7 +29,7 @@
 		</script>
 	</HEAD>
 	<body>
-		<h3><%= m_strMediaName %> <%= m_strRegionName %>　<%= m_dtNewsDate.ToString("yyyy/MM/dd") %>　セクション <%= m_strSectionID %> 版 <%= m_strEditionID %></h3>
+		<h3><%: m_strMediaName %> <%= m_strRegionName %>　<%= m_dtNewsDate.ToString("yyyy/MM/dd") %>　セクション <%= m_strSectionID %> 版 <%= m_strEditionID %></h3>
 		<a href="AdvertDateListR.aspx?<%= q %>">発行日一覧へ</a>
 <% if (m_bPageBuilding) { %>		<p>面建て作業中です</p>
 <% } %><% if (m_bCanOmitAdvert) { %>		<input type="button" value="広告パターンから自動配置" onclick="RebuildAdverts()">

@@ -7,7 +7,7 @@
 	<body>
 		<h3><%= m_strNewsName %></h3>
 		<table>
-			<tr><td>媒体</td><td><%= m_strMediaName %></td></tr>
+			<tr><td>媒体</td><td><%: m_strMediaName %></td></tr>
 			<tr><td>発行日</td><td><%= m_dtNewsDate.ToString("yyyy/MM/dd") %></td></tr>
 			<tr><td>セクション</td><td><%= m_strSectionID %></td></tr>
 			<tr><td>版</td><td><%= m_strEditionID %></td></tr>

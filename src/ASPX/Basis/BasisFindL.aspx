@@ -12,7 +12,7 @@
 			<input type="hidden" name="DateType" value="<%= m_strDateType %>">
 			<table>
 				<tr><td>媒体</td><td><select name="MediaID">
-<% if (m_dtMedia != null) foreach (System.Data.DataRow row in m_dtMedia.Rows) { %>					<option value="<%= row["MediaID"] %>"<%= row["MediaID"].ToString() == m_strMediaID ? " selected" : "" %>><%= row["MediaName"] %></option>
+<% if (m_dtMedia != null) foreach (System.Data.DataRow row in m_dtMedia.Rows) { %>					<option value="<%= row["MediaID"] %>"<%= row["MediaID"].ToString() == m_strMediaID ? " selected" : "" %>><%: row["MediaName"] %></option>
 <% } %>				</select></td></tr>
 				<tr><td><%= m_strDateName %></td><td><input type="text" name="DateBegin" value="<%= m_strDateBegin %>" size="10"> ～
 					<input type="text" name="DateEnd" value="<%= m_strDateEnd %>" size="10"></td></tr>

@@ -6,7 +6,7 @@
 		<meta http-equiv="Content-Type" content="text/html; charset=utf-8">
 	</HEAD>
 	<body>
-		<p><%= m_strMediaName %>　<%= m_strDateName %> <%= m_strDateBegin %> ～ <%= m_strDateEnd %></p>
+		<p><%: m_strMediaName %>　<%= m_strDateName %> <%= m_strDateBegin %> ～ <%= m_strDateEnd %></p>
 		<table border="1">
 			<tr><th><%= m_strDateName %></th><th>版</th><th>地域面</th><th>版連番</th><th>ページ数</th><% if (m_strPressInterval == PELMERIO.Constants.IDS_PRESSINTERVAL_SPECIAL) { %><th>特集名</th><% } %><th>確定</th></tr>
 <% OracleDataReader dr = LoadData();

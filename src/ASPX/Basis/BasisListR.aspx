@@ -12,7 +12,7 @@
 		</script>
 	</HEAD>
 	<body>
-		<p><%= m_strMediaName %>　<%= m_strNewsDate %>　版 <%= m_strSectionID %>　地域面 <%= m_strEditionID %></p>
+		<p><%: m_strMediaName %>　<%= m_strNewsDate %>　版 <%= m_strSectionID %>　地域面 <%= m_strEditionID %></p>
 		<form name="Form1" method="post" action="BasisBuildJob.aspx">
 			<input type="hidden" name="NewsID" value="<%= m_strNewsID %>">
 			<input type="hidden" name="MediaID" value="<%= m_strMediaID %>">

@@ -13,7 +13,7 @@
 	</HEAD>
 	<body>
 		<h3>副本の複製</h3>
-		<p>複製元：<%= m_strMediaName %>　<%= m_strRegionName %>　<%= m_dtNewsDate.ToString("yyyy/MM/dd") %>　セクション <%= m_strSectionID %>　版 <%= m_strEditionID %>　号 <%= m_strSeriesID %></p>
+		<p>複製元：<%: m_strMediaName %>　<%= m_strRegionName %>　<%= m_dtNewsDate.ToString("yyyy/MM/dd") %>　セクション <%= m_strSectionID %>　版 <%= m_strEditionID %>　号 <%= m_strSeriesID %></p>
 		<form name="Form1" method="post" action="DuplicateUpdate.aspx">
 			<input type="hidden" name="txtNewsID" value="<%= m_strNewsID %>">
 			<input type="hidden" name="txtMediaID" value="<%= m_strMediaID %>">

@@ -11,7 +11,7 @@
 		</script>
 	</HEAD>
 	<body>
-		<h3><%= m_strMediaName %>　<%= m_strDateBegin %> ～ <%= m_strDateEnd %>　地域数 <%= m_intRegionCNT %></h3>
+		<h3><%: m_strMediaName %>　<%= m_strDateBegin %> ～ <%= m_strDateEnd %>　地域数 <%= m_intRegionCNT %></h3>
 <% LoadData(); %>
 		<table border="1">
 			<tr><th>発行日</th><th>地域</th><th>セクション</th><th>版</th><th>号</th><th>台紙作成済/面数</th><th></th><th></th></tr>

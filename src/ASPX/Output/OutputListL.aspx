@@ -7,7 +7,7 @@
 	<body>
 		<h4>出力</h4>
 		<table>
-			<tr><td>媒体</td><td><%= m_strMediaName %></td></tr>
+			<tr><td>媒体</td><td><%: m_strMediaName %></td></tr>
 			<tr><td>発行日</td><td><%= m_dtNewsDate.ToString("yyyy/MM/dd") %></td></tr>
 			<tr><td>編集日</td><td><%= m_dtEditDate.ToString("yyyy/MM/dd") %></td></tr>
 			<tr><td>面</td><td><%= m_strSectionID %></td></tr>

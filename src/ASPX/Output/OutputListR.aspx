@@ -8,7 +8,7 @@
 <% if (m_strMediaName == null) { %>
 		<%= Session["ErrorMessage"] %>
 <% } else { %>
-		<h4><%= m_strMediaName %>　<%= m_dtNewsDate.ToString("yyyy/MM/dd") %>　面<%= m_strSectionID %>　版<%= m_strEditionID %>　<%= m_strSeriesID %></h4>
+		<h4><%: m_strMediaName %>　<%= m_dtNewsDate.ToString("yyyy/MM/dd") %>　面<%= m_strSectionID %>　版<%= m_strEditionID %>　<%= m_strSeriesID %></h4>
 		<form name="Form1" method="post" action="OutputJob.aspx">
 			<input type="hidden" name="NewsID" value="<%= m_strNewsID %>">
 			<input type="hidden" name="MediaID" value="<%= m_strMediaID %>">

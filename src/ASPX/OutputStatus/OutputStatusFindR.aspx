@@ -6,7 +6,7 @@
 		<meta http-equiv="Content-Type" content="text/html; charset=utf-8">
 	</HEAD>
 	<body>
-		<h3><%= m_strMediaName %>　<%= m_strDateBegin %> ～ <%= m_strDateEnd %></h3>
+		<h3><%: m_strMediaName %>　<%= m_strDateBegin %> ～ <%= m_strDateEnd %></h3>
 		<table border="1">
 			<tr><th>発行日</th><th>面</th><th>版</th><th>号</th><th>確定</th><th>頁数</th></tr>
 <% foreach (DataRow row in m_dtOutPutStatus.Rows) {

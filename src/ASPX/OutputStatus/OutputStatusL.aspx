@@ -11,7 +11,7 @@
 			<p>媒体</p>
 			<select name="MediaID">
 <% foreach (DataRow row in m_dtMedia.Rows) {
-	string strID = row["MediaID"].ToString().Trim(); %>				<option value="<%= strID %>"<%= strID == m_strMediaID ? " selected" : "" %>><%= row["MediaName"] %></option>
+	string strID = row["MediaID"].ToString().Trim(); %>				<option value="<%= strID %>"<%= strID == m_strMediaID ? " selected" : "" %>><%: row["MediaName"] %></option>
 <% } %>			</select>
 			<p>発行日</p>
 			<input type="text" name="DateBegin" size="10" value="<%= m_strDateBegin %>"> ～

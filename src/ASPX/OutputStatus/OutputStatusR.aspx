@@ -5,7 +5,7 @@
 		<meta http-equiv="Content-Type" content="text/html; charset=utf-8">
 	</HEAD>
 	<body>
-		<h3><%= m_strMediaName %>　<%= m_dtNowDate.ToString("yyyy/MM/dd") %>　面 <%= m_strSectionID %> 版 <%= m_strEditionID %>　号 <%= m_strSeriesID %></h3>
+		<h3><%: m_strMediaName %>　<%= m_dtNowDate.ToString("yyyy/MM/dd") %>　面 <%= m_strSectionID %> 版 <%= m_strEditionID %>　号 <%= m_strSeriesID %></h3>
 		<table border="1">
 			<tr><th>頁</th><th>スタイル</th><th>広告段</th><th>色版</th>
 <% for (int p = 0; p < m_nProcessCount; p++) { %>				<th>工程</th><th>参照</th><th>面名</th><th>出力</th>

@@ -19,7 +19,7 @@
 	</HEAD>
 	<body>
 		<form name="Form1">
-			<b><%= m_strMediaName %></b>　<%= m_dtNewsDate.ToString("yyyy/MM/dd") %>　<%= m_strSeriesID %>　<%= m_strSectionID %>部 <%= m_strEditionID %>版　工程数 <%= m_nProcessCount %>
+			<b><%: m_strMediaName %></b>　<%= m_dtNewsDate.ToString("yyyy/MM/dd") %>　<%= m_strSeriesID %>　<%= m_strSectionID %>部 <%= m_strEditionID %>版　工程数 <%= m_nProcessCount %>
 			　<%= m_bFixedMark ? "確定済" : "未確定" %>　<%= m_strSendStatus == "5" ? "送信済" : "" %><br>
 			<label><input type="checkbox" name="chkFixed" value="1"<%= m_bFixedMark ? " checked" : "" %><%= m_bCanFix ? "" : " disabled" %>>確定</label>
 			<input type="button" value="保存" onclick="doSave()">

@@ -128,7 +128,7 @@
 			<input type="hidden" name="ACT" value="">
 			<input type="hidden" name="PatternName" value="">
 			<%= m_strNewsName %>　<%= m_dtNewsDate.ToString("yyyy/MM/dd") %>　段数 <%= m_nStageCount %>
-			　版名 <input type="text" name="PressName" value="<%= m_strMediaName %>"> <%= m_strAddNew %><br>
+			　版名 <input type="text" name="PressName" value="<%: m_strMediaName %>"> <%= m_strAddNew %><br>
 			<input type="button" value="挿入" onclick="doInsert()">
 			<input type="button" value="追加" onclick="doAppend()">
 			<input type="button" value="削除" onclick="doDelete()">

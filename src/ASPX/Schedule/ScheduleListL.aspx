@@ -16,7 +16,7 @@
 			<input type="hidden" name="DateType" value="<%= m_strDateType %>">
 			<p>媒体<br>
 			<select name="MediaID">
-<% if (m_dtMedia != null) foreach (System.Data.DataRow dr in m_dtMedia.Rows) { string strID = dr["MediaID"].ToString().Trim(); %>				<option value="<%= strID %>"<%= strID == m_strMediaID ? " selected" : "" %>><%= dr["MediaName"] %></option>
+<% if (m_dtMedia != null) foreach (System.Data.DataRow dr in m_dtMedia.Rows) { string strID = dr["MediaID"].ToString().Trim(); %>				<option value="<%= strID %>"<%= strID == m_strMediaID ? " selected" : "" %>><%: dr["MediaName"] %></option>
 <% } %>			</select></p>
 			<p><%= m_strDateKubun %><br>
 			<input type="text" name="DateBegin" size="10" value="<%= m_strDateBegin %>"> ～<br>

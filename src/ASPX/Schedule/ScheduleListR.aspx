@@ -41,7 +41,7 @@
 		</script>
 	</HEAD>
 	<body>
-		<h4><%= m_strMediaName %>　<%= m_strDateBegin %> ～ <%= m_strDateEnd %></h4>
+		<h4><%: m_strMediaName %>　<%= m_strDateBegin %> ～ <%= m_strDateEnd %></h4>
 		<form name="Form1" method="post" action="ScheduleListR.aspx">
 			<input type="hidden" name="NewsID" value="<%= m_strNewsID %>">
 			<input type="hidden" name="MediaID" value="<%= m_strMediaID %>">

@@ -10,7 +10,7 @@
 			<input type="hidden" name="NewsID" value="<%= m_strNewsID %>">
 			<input type="hidden" name="DateType" value="<%= m_strDateType %>">
 			<p>媒体</p>
-<% foreach (DataRow row in m_dtViewSchedule.Rows) { %>			<input type="checkbox" name="MediaGroup" value="'<%= row["MediaID"] %>'"><%= row["MediaName"] %><br>
+<% foreach (DataRow row in m_dtViewSchedule.Rows) { %>			<input type="checkbox" name="MediaGroup" value="'<%= row["MediaID"] %>'"><%: row["MediaName"] %><br>
 <% } %>			<p>部（空白区切り）</p>
 			<input type="text" name="SectionGroup">
 			<p>発行日</p>

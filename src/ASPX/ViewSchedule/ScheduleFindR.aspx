@@ -11,7 +11,7 @@
 <% foreach (DataRow row in m_dtViewSchedule.Rows) {
 	string strDate = ((DateTime)row["NewsDate"]).ToString("yyyy/MM/dd"); %>			<tr>
 				<td><a href="ScheduleViewR1.aspx?NewsID=<%= Server.UrlEncode(m_strNewsID) %>&MediaGroup=<%= Server.UrlEncode(m_strMediaGroup) %>&SectionGroup=<%= Server.UrlEncode(m_strSectionGroup) %>&NewsDate=<%= strDate %>"><%= strDate %></a></td>
-				<td><%= row["MediaName"] %></td>
+				<td><%: row["MediaName"] %></td>
 				<td><%= row["SectionID"] %></td>
 				<td><%= row["EditionID"] %></td>
 				<td><%= row["SeriesID"] %></td>

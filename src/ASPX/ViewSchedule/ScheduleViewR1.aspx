@@ -11,7 +11,7 @@
 <% foreach (DataRow media in LoadMediaInfo().Rows) {
 	string strMediaID = media["MediaID"].ToString().Trim();
 	int nProcessCount = Convert.ToInt32(media["ProcessCount"]); %>
-		<h4><%= media["MediaName"] %></h4>
+		<h4><%: media["MediaName"] %></h4>
 <%	foreach (DataRow section in LoadSectionInfo(strMediaID).Rows) {
 		LoadViewData(strMediaID, section["SectionID"].ToString().Trim(), section["EditionID"].ToString().Trim(), nProcessCount); %>
 		<p>面 <%= section["SectionID"] %> 版 <%= section["EditionID"] %><%= (string)section["FixedID"] == "true" ? " 確定" : "" %></p>

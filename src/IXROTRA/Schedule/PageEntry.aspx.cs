@@ -62,7 +62,7 @@ namespace PELMERIO.ASPX.Schedule
 
 			if(m_strModify != "")
 			{
-				strPageArray				= strPageInfo.Split(chrDelPage);
+				strPageArray				= (strPageInfo == null) ? new string[0] : strPageInfo.Split(chrDelPage);
 				
 				strSqlStmt	=	"delete from tPages " + 
 												"where NewsID = :pNewsID " +
@@ -111,9 +111,9 @@ namespace PELMERIO.ASPX.Schedule
 			AddKeyParameters();
 			m_sqlCmd.ExecuteNonQuery();
 			Response.Write("<script language='jscript'>"
-				           + "window.opener.parent.location.replace('ScheduleList.aspx?NewsID=" + m_strNewsID + "&MediaID=" + m_strMediaID 
-			             + "&DateType=" + m_strDateType + "&DateBegin=" + m_strDateBegin 
-			             + "&DateEnd=" + m_strDateEnd + "');window.close();</script>");
+				           + "window.opener.parent.location.replace('ScheduleList.aspx?NewsID=" + PageWait.EncodeQueryValue(m_strNewsID) + "&MediaID=" + PageWait.EncodeQueryValue(m_strMediaID) 
+			             + "&DateType=" + PageWait.EncodeQueryValue(m_strDateType) + "&DateBegin=" + PageWait.EncodeQueryValue(m_strDateBegin) 
+			             + "&DateEnd=" + PageWait.EncodeQueryValue(m_strDateEnd) + "');window.close();</script>");
 			Response.End();
 		}
 
@@ -268,6 +268,7 @@ namespace PELMERIO.ASPX.Schedule
 						}
 						nLoopCount ++;
 					}
+					m_sqlDR.Close();
 				}
 			}
 			a_WriteObj_tw.WriteLine("</媒体>");
@@ -343,6 +344,7 @@ namespace PELMERIO.ASPX.Schedule
 				m_strMediaName	= (string)m_sqlDR["MediaName"];
 				m_strMediaCD		= (string)m_sqlDR["External2ID"];
 			}
+			m_sqlDR.Close();
 
 			m_sqlCmd.CommandText	= "select count(PageID) " + 
 																" from tPages " +
@@ -399,7 +401,7 @@ namespace PELMERIO.ASPX.Schedule
 																"   and SectionID = :pSectionID " +
 																"   and EditionID = :pEditionID " +
 																"   and ProcessID = :pProcessID " +
-																"   and (ReferProcessID is null or rtrim(ReferProcessID) = '' )";
+																"   and rtrim(ReferProcessID) is null ";
 			AddKeyParameters();
 			AddParameter("pProcessID", p_strProcessID.ToString());
 			int nCount	= Convert.ToInt32(m_sqlCmd.ExecuteScalar());

@@ -276,11 +276,11 @@ namespace PELMERIO.ASPX.Schedule
 
 
 		// QueryString用に値をエンコード
-		private string EncodeQueryValue(string p_strValue)
+		internal static string EncodeQueryValue(string p_strValue)
 		{
 			if (p_strValue == null)
 				return "";
-			return Server.UrlEncode(p_strValue).Replace("'", "%27");
+			return HttpUtility.UrlEncode(p_strValue).Replace("'", "%27");
 		}
 
 

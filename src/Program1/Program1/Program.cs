@@ -74,7 +74,7 @@ namespace PELMERIO.ASPX.Duplicate
 			else
 			{
 				m_strMediaName = "不明な媒体";
-                m_strRegionName = "不明な媒体";
+                m_strRegionName = "不明な地域";
 			}
 			m_sqlDR.Close();
 		}

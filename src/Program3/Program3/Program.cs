@@ -74,7 +74,7 @@ namespace PELMERIO.ASPX.Duplicate
 				foreach(DataRow dr in dt.Rows)
 				{
 					m_lstMedia = m_lstMedia+"<option value="+dr["MediaID"]+" >"+
-						dr["MediaName"]+"</option>\r";
+						HttpUtility.HtmlEncode(dr["MediaName"].ToString())+"</option>\r";
 				}
 			}
 		}

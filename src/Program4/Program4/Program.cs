@@ -169,6 +169,7 @@ namespace PELMERIO
 				m_strPressInterval = (string)m_sqlDR["PressInterval"];
                 m_strMediaName = (string)m_sqlDR["MediaName"];
 			}
+			m_sqlDR.Close();
             
 			strSQL =
                 "select count(*) as count "+

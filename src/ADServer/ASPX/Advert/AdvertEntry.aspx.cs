@@ -65,6 +65,9 @@ namespace PELMERIO.ASPX.Advert
 
 			string[] strColumn  = strUserData.Split(',');
 
+			//削除から登録までを一つのトランザクションにする（途中で失敗すれば接続を閉じるときにロールバック）
+			m_sqlCmd.Transaction = m_sqlConn.BeginTransaction();
+
 				strSQL = "delete from tAdvert " + 
 						 " where NewsID=:NID " +
 						 " and MediaID=:MID " +
@@ -190,7 +193,7 @@ namespace PELMERIO.ASPX.Advert
 				}
 
 			int		nCountLD;
-			nCountLD	= strLocateData.Length;
+			nCountLD	= (strLocateData == null) ? 0 : strLocateData.Length;
 			for(int i=0;i<nCountLD;i++)
 			{
 				string		strLD;
@@ -251,6 +254,7 @@ namespace PELMERIO.ASPX.Advert
 			AddParam("EID", m_strEditionID);
 			AddParam("PID", m_strPageID);
 			m_sqlCmd.ExecuteNonQuery();
+			m_sqlCmd.Transaction.Commit();
 
 
 

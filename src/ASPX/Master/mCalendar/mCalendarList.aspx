@@ -18,7 +18,7 @@
 		</script>
 	</HEAD>
 	<body>
-		<h4><%= m_strNewsName %>　<%= m_strMediaName %></h4>
+		<h4><%= m_strNewsName %>　<%: m_strMediaName %></h4>
 		<form name="Form1" method="get" action="mCalendarList.aspx">
 			<input type="hidden" name="NID" value="<%= m_strNewsID %>">
 			<input type="hidden" name="MID" value="<%= m_strMediaID %>">

@@ -16,7 +16,7 @@
 		</script>
 	</HEAD>
 	<body>
-		<h3>面名　<%= m_strNewsName %>　<%= m_strMediaName %></h3>
+		<h3>面名　<%= m_strNewsName %>　<%: m_strMediaName %></h3>
 		<table border="1">
 			<tr><th>ID</th><th>面名</th><th>正式名</th><th></th></tr>
 <% while (m_sqlDR.Read()) { %>			<tr><td><%= m_sqlDR["GenreID"] %></td><td><%= m_sqlDR["GenreName"] %></td><td><%= m_sqlDR["GenreFullName"] %></td>

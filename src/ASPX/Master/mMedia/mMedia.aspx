@@ -21,7 +21,7 @@
 			<tr><th>ID</th><th>媒体名</th><th>工程数</th><th>段数</th><th>プレスID</th><th>発行間隔</th><th></th></tr>
 <% while (m_sqlDR.Read()) {
 	string strQuery = "NID=" + m_strNewsID + "&MID=" + m_sqlDR["MediaID"]; %>			<tr>
-				<td><%= m_sqlDR["MediaID"] %></td><td><%= m_sqlDR["MediaName"] %></td><td><%= m_sqlDR["ProcessCount"] %></td><td><%= m_sqlDR["StageCount"] %></td><td><%= m_sqlDR["External2ID"] %></td><td><%= m_sqlDR["PressInterval"] %></td>
+				<td><%= m_sqlDR["MediaID"] %></td><td><%: m_sqlDR["MediaName"] %></td><td><%= m_sqlDR["ProcessCount"] %></td><td><%= m_sqlDR["StageCount"] %></td><td><%= m_sqlDR["External2ID"] %></td><td><%= m_sqlDR["PressInterval"] %></td>
 				<td><a href="javascript:openEdit('mMedia_edit.aspx?<%= strQuery %>')">編集</a>
 					<a href="javascript:openEdit('mMediaBasis.aspx?<%= strQuery %>')">台紙</a>
 					<a href="javascript:openEdit('mTrigger.aspx?<%= strQuery %>')">ノンブル</a>

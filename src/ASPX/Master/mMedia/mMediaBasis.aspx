@@ -5,7 +5,7 @@
 		<meta http-equiv="Content-Type" content="text/html; charset=utf-8">
 	</HEAD>
 	<body>
-		<h3>台紙パス　<%= m_strNewsName %>　<%= m_strMediaName %></h3>
+		<h3>台紙パス　<%= m_strNewsName %>　<%: m_strMediaName %></h3>
 		<form name="Form1" method="post" action="mMediaBasis.aspx">
 			<input type="hidden" name="NID" value="<%= m_strNewsID %>">
 			<input type="hidden" name="MID" value="<%= m_strMediaID %>">

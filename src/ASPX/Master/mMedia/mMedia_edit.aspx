@@ -11,7 +11,7 @@
 			<input type="hidden" name="MID" value="<%= m_strMediaID %>">
 			<table>
 				<tr><td>媒体ID</td><td><input type="text" name="txtMediaID" value="<%= m_strMediaID %>" size="4"></td></tr>
-				<tr><td>媒体名</td><td><input type="text" name="txtMediaName" value="<%= m_strMediaName %>"></td></tr>
+				<tr><td>媒体名</td><td><input type="text" name="txtMediaName" value="<%: m_strMediaName %>"></td></tr>
 				<tr><td>プレスID</td><td><input type="text" name="txtPressID" value="<%= m_strPressID %>"></td></tr>
 				<tr><td>出力コマンド（単面）</td><td><input type="text" name="txtOutPutCommandPlane" value="<%= m_strOutPutCommandPlane %>" size="60"></td></tr>
 				<tr><td>出力コマンド（見開き）</td><td><input type="text" name="txtOutPutCommandSpread" value="<%= m_strOutPutCommandSpread %>" size="60"></td></tr>

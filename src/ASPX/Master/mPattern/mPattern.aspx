@@ -17,7 +17,7 @@
 		</script>
 	</HEAD>
 	<body>
-		<h3>紙面パターン　<%= m_strNewsName %>　<%= m_strMediaName %></h3>
+		<h3>紙面パターン　<%= m_strNewsName %>　<%: m_strMediaName %></h3>
 		<input type="button" value="新規" onclick="openEdit('')">
 		<table border="1" cellspacing="0" id="tblPattern">
 			<tr><th>表示順</th><th>パターン名</th><th>曜日</th><th>頁数</th></tr>

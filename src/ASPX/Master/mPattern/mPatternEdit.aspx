@@ -89,7 +89,7 @@
 			<input type="hidden" name="PageInfo" value="">
 			<input type="hidden" name="PageID" value="">
 			<input type="hidden" name="ACT" value="">
-			<%= m_strNewsName %>　<%= m_strMediaName %>　段数 <%= m_nStageCount %>　<%= m_bAddNew ? "新規" : "" %> <%= m_strAddNew %><br>
+			<%= m_strNewsName %>　<%: m_strMediaName %>　段数 <%= m_nStageCount %>　<%= m_bAddNew ? "新規" : "" %> <%= m_strAddNew %><br>
 			パターン名 <input type="text" name="PatternName" value="<%= Server.HtmlEncode(m_strPatternName) %>">
 			表示順 <input type="text" name="ViewOrder" size="4" value="<%= m_nViewOrder %>"><br>
 			<input type="button" value="挿入" onclick="doInsert()">

@@ -16,7 +16,7 @@
 		</script>
 	</HEAD>
 	<body>
-		<h3>地域　<%= m_strNewsName %>　<%= m_strMediaName %></h3>
+		<h3>地域　<%= m_strNewsName %>　<%: m_strMediaName %></h3>
 		<table border="1">
 			<tr><th>ID</th><th>地域名</th><th>記号</th><th>サブタイトル</th><th>協力</th><th>号補正</th><th>日付補正</th><th></th></tr>
 <% while (m_sqlDR.Read()) { %>			<tr><td><%= m_sqlDR["RegionID"] %></td><td><%= m_sqlDR["RegionName"] %></td><td><%= m_sqlDR["RegionMark"] %></td><td><%= m_sqlDR["SubTitle"] %></td><td><%= m_sqlDR["CooPerater"] %></td><td><%= m_sqlDR["SeriesAdjust"] %></td><td><%= m_sqlDR["DateAdjust"] %></td>

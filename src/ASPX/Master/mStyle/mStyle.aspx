@@ -16,7 +16,7 @@
 		</script>
 	</HEAD>
 	<body>
-		<h3>版型　<%= m_strNewsName %>　<%= m_strMediaName %></h3>
+		<h3>版型　<%= m_strNewsName %>　<%: m_strMediaName %></h3>
 		<table border="1">
 			<tr><th>ID</th><th>版型名</th><th>略称</th><th>既定</th><th></th></tr>
 <% foreach (System.Data.DataRow dr in m_dtStyle.Rows) { %>			<tr><td><%= dr["StyleID"] %></td><td><%= dr["StyleName"] %></td><td><%= dr["ShortName"] %></td><td><%= dr["IsDefault"] %></td>

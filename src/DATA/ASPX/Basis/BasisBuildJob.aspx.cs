@@ -690,7 +690,7 @@ namespace PELMERIO.ASPX.Basis
 			strBatchPath = strBatchPath.Replace("#GENRE#",strGenreName);
 			strBatchPath = strBatchPath.Replace("#PROCESS#",Common.ToWide(p_strProcessID));
 			//同名のバッチがあった時用にファイル名をつける
-			strBatchPath = strBatchPath.Replace(".","(" + Path.GetFileNameWithoutExtension(strCommandPath) + ").");
+			strBatchPath = Path.ChangeExtension(strBatchPath, null) + "(" + Path.GetFileNameWithoutExtension(strCommandPath) + ")" + Path.GetExtension(strBatchPath);
 			File.Copy(strCommandPath,strBatchPath,true);
 			File.Delete(strCommandPath);
 

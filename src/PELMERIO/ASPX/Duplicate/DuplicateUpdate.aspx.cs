@@ -1094,7 +1094,7 @@ namespace PELMERIO.ASPX.Duplicate
 			strSavePath = strSavePath.Replace("#GENRE#",strGenreNameS);
 			strSavePath = strSavePath.Replace("#PAGE#",Common.ToWide(p_strPageID));
 			strSavePath = strSavePath.Replace("#PROCESS#",m_strProcessID);
-			strSavePath = strSavePath.Replace(".","(" + Path.GetFileNameWithoutExtension(strTempFile) + ").");
+			strSavePath = Path.ChangeExtension(strSavePath, null) + "(" + Path.GetFileNameWithoutExtension(strTempFile) + ")" + Path.GetExtension(strSavePath);
 
 			string strSavePathDir = Path.GetDirectoryName(strSavePath);
 			if(Directory.Exists(strSavePathDir) == false)

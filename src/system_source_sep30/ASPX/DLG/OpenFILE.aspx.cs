@@ -17,43 +17,56 @@ namespace PELMERIO.ASPX.DLG
 	{
 		private void Page_Load(object sender, System.EventArgs e)
 		{
+			/*--- #ROOT#取得（読み書きするファイルは #ROOT# の下に限る） ---*/
+			System.Data.OracleClient.OracleConnection conn=new OracleConnection(Constants.IDS_CONNECTION);
+			System.Data.OracleClient.OracleCommand cmd=new OracleCommand();
+			cmd.Connection = conn;
+			conn.Open();
+			cmd.CommandText = 
+				"select nvl(ValueString,' ') as ValueString "
+				+" from mSystemInfo "
+				+" where SectionName='PELMERIOInfo' "
+				+" and EntryName='SystemRoot'";
+			m_strRoot=((string)cmd.ExecuteScalar()).Trim();
+
+			conn.Close();
+			/*--- #ROOT#取得 ---*/
 			string Act;
 			Act = Request["ACT"];
 			if(Act != null)
 			{
 				m_strFilePath = Request["Path"];
+				if(!IsInRoot(m_strFilePath))
+				{
+					Response.Write(" <script language='jscript'>alert('エラーが発生しました。');window.close();</script>");
+					Response.End();
+				}
 				string TRG;
 				TRG = Request["txtTRG"];
 				WriteFile(TRG);
 			}
 			else
 			{
-				/*--- #ROOT#取得 ---*/
-				System.Data.OracleClient.OracleConnection conn=new OracleConnection(Constants.IDS_CONNECTION);
-				System.Data.OracleClient.OracleCommand cmd=new OracleCommand();
-				cmd.Connection = conn;
-				conn.Open();
-				cmd.CommandText = 
-					"select nvl(ValueString,' ') as ValueString "
-					+" from mSystemInfo "
-					+" where SectionName='PELMERIOInfo' "
-					+" and EntryName='SystemRoot'";
-				m_strRoot=((string)cmd.ExecuteScalar()).Trim();
-
-				conn.Close();
-				/*--- #ROOT#取得 ---*/
 				string Name;
 				Name = Request["Name"];
 				m_strFilePath = Request[Name];
 				m_strFilePath = m_strFilePath.Replace("#ROOT#",m_strRoot);
 				m_strFileName=System.IO.Path.GetFileName(m_strFilePath);
-				if(System.IO.File.Exists(m_strFilePath)) ReadFile(m_strFilePath);
+				if(IsInRoot(m_strFilePath) && System.IO.File.Exists(m_strFilePath)) ReadFile(m_strFilePath);
 				else 
 				{
-					Response.Write(" <script language='jscript'>alert('指定されたファイル("+m_strFileName+")は存在しません。');window.close();</script>");
+					Response.Write(" <script language='jscript'>alert('指定されたファイル("+HttpUtility.JavaScriptStringEncode(m_strFileName)+")は存在しません。');window.close();</script>");
 					Response.End();
 				}
 			}
+		}
+		// #ROOT# の下のパスか（\ も区切りとして見る）
+		private bool IsInRoot(string p_strFilePath)
+		{
+			string strRoot = System.IO.Path.GetFullPath(m_strRoot.Replace('\\', System.IO.Path.DirectorySeparatorChar));
+			if(!strRoot.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString())) strRoot += System.IO.Path.DirectorySeparatorChar;
+			return p_strFilePath != null
+				&& System.IO.Path.GetFullPath(p_strFilePath.Replace('\\', System.IO.Path.DirectorySeparatorChar)).StartsWith(strRoot);
 		}
 		private void ReadFile(string p_strFilePath)
 		{

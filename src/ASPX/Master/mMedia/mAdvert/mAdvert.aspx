@@ -16,7 +16,7 @@
 		</script>
 	</HEAD>
 	<body>
-		<h3>広告位置　<%= m_strNewsName %>　<%= m_strMediaName %></h3>
+		<h3>広告位置　<%= m_strNewsName %>　<%: m_strMediaName %></h3>
 		<table border="1">
 			<tr><th>種別</th><th>ID</th><th>位置名</th><th>外部ID</th><th>段数</th><th>左</th><th>上</th><th>枠高さ</th><th>ページ</th><th></th></tr>
 <% while (m_sqlDR.Read()) {

@@ -262,6 +262,33 @@ namespace PELMERIO.ASPX.Output
             string strCMDLine = "";
             StreamWriter swForWrite;
 
+            // 頁・工程・面名はこの紙面のもの、色は C, M, Y, K の組み合わせに限る（コマンドとファイル名に入るため）
+            m_sqlCmd.Parameters.Clear();
+            SetParameter("NewsID", m_strNewsID);
+            SetParameter("MediaID", m_strMediaID);
+            SetParameter("NewsDate", m_strEditDate);
+            SetParameter("SectionID", m_strSectionID);
+            SetParameter("EditionID", m_strEditionID);
+            SetParameter("PageID", p_strPageID);
+            SetParameter("ProcessID", p_strProcessID);
+            SetParameter("GenreName", p_strGenreName);
+            m_sqlCmd.CommandText = ""
+                + "select count(*) from tPages t1, mGenre t2 "
+                + " where t1.NewsID=:NewsID "
+                + " and t1.MediaID=:MediaID "
+                + " and t1.NewsDate=:NewsDate "
+                + " and t1.SectionID=:SectionID "
+                + " and t1.EditionID=:EditionID "
+                + " and t1.PageID=:PageID "
+                + " and t1.ProcessID=:ProcessID "
+                + " and t2.NewsID=t1.NewsID and t2.MediaID=t1.MediaID and t2.GenreID=t1.GenreID "
+                + " and t2.GenreName=:GenreName ";
+            if (Convert.ToInt32(m_sqlCmd.ExecuteScalar()) == 0 || p_strColorType.Trim("CMYK".ToCharArray()) != "")
+            {
+                Response.Write("パラメータが正しくありません。<br>");
+                Response.End();
+            }
+
             // ファイル名
             strPSFile = m_strExtMediaID + "_" + p_strProcessID + "_" + m_strNMonth + m_strNDay + "_" + m_strEditionID
                 + "_" + p_strPageID.Trim().PadLeft(3,'0') + "-面.PS";
@@ -304,7 +331,7 @@ namespace PELMERIO.ASPX.Output
             strTempFile = strTempFile.Replace("#GENRE#", p_strGenreName.Trim());
             strTempFile = strTempFile.Replace("#COLOR#", p_strColorType);
             strTempFile = strTempFile.Replace("#PROCESS#", p_strProcessID);
-            strTempFile = strTempFile.Replace(".", "(" + Path.GetFileNameWithoutExtension(strTempFileLocal) + ").");
+            strTempFile = Path.ChangeExtension(strTempFile, null) + "(" + Path.GetFileNameWithoutExtension(strTempFileLocal) + ")" + Path.GetExtension(strTempFile);
             File.Copy(strTempFileLocal, strTempFile, true);
             File.Delete(strTempFileLocal);
 
