@@ -5,8 +5,7 @@ set -euo pipefail
 top=$(cd "$(dirname "$0")/.." && pwd)
 run="$top/.run"
 port=${PELMERIO_PORT:-8080}
-# the files that the pages write for the outside programs (a folder with no dot in its path: the jobs
-# name their temporary files by replacing the dots of the whole path)
+# the files that the pages write for the outside programs
 files=${PELMERIO_FILES:-/var/lib/pelmerio/files}
 fcgi=$((port + 1000))
 

@@ -142,6 +142,9 @@ namespace PELMERIO.Tests
 			Assert.Equal(2, rows.Count);
 			Assert.Equal(new[] { "01", "01", "01", "71", "M710105B501SOGO.eps", null, null, "001" }, rows[0]);
 			Assert.Equal(new[] { "01", "02", "11", "72", "M710105N101SOGO.tif", null, null, "001" }, rows[1]);
+
+			// a day with no schedule row lists no pages
+			Assert.DoesNotContain("OpenPage('", site.Get("AdvertPageListR.aspx?" + Keys.Replace("NDT=2071/01/05", "NDT=2071/01/06")));
 		}
 	}
 }

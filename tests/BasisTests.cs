@@ -105,6 +105,22 @@ namespace PELMERIO.Tests
 		}
 
 		[Fact]
+		public void BasisPagesOpenForAPaperAndMediaSavedWithoutNames()
+		{
+			foreach (string t in new[] { "tSchedule", "mMedia", "mNewsName" })
+				Site.Exec("delete from " + t + " where NewsID='93'");
+			Site.Exec("insert into mNewsName (NewsID,NewsName,DateType) values ('93',null,null)");
+			Site.Exec("insert into mMedia (NewsID,MediaID,MediaName) values ('93','43',null)");
+			Site.Exec("insert into tSchedule (NewsID,MediaID,NewsDate,SectionID,EditionID) values ('93','43','2041-03-04','01','01')");
+			var site = Site.Admin();
+			Assert.Contains("<option value=\"43\"", site.Get("Basis/BasisFindL.aspx?NewsID=93&MediaID=43"));
+			Assert.Contains("発行日", site.Get("Basis/BasisFindR.aspx?NewsID=93&MediaID=43&RegionID=01&DateType=&DateBegin=2041/03/01&DateEnd=2041/03/31"));
+			Assert.Contains("<td>媒体</td>", site.Get("Basis/BasisListL.aspx?NewsID=93&MediaID=43&NewsDate=2041/03/04&SectionID=01&EditionID=01"));
+			foreach (string t in new[] { "tSchedule", "mMedia", "mNewsName" })
+				Site.Exec("delete from " + t + " where NewsID='93'");
+		}
+
+		[Fact]
 		public void MediaWithLayoutBelowOneIsRefusedAndNothingWritten()
 		{
 			MakeIssue("42", "台紙42");

@@ -112,6 +112,29 @@ namespace PELMERIO.Tests
 		}
 
 		[Fact]
+		public void SpreadPageTakesTheNextPagesBottomAdvertAndAnInnerAdvertWithoutAFile()
+		{
+			MakeIssue();
+			foreach (string f in Written())
+				File.Delete(f);
+			// page 02 is the B side of a spread (top 300.00); page 03's bottom advert sits at its own location (top 200.00)
+			Site.Exec("update tPages set StyleID='04' where MediaID='81' and PageID='02'");
+			Site.Exec("insert into tPages (NewsID,MediaID,RegionID,NewsDate,SectionID,EditionID,PageID,ProcessID,GenreID,StyleID,ColorID,Stages,BuildBasis) values " +
+				"('01','81','01','2081-01-10','01','01','03','A','001','01','01',5,'0')");
+			Site.Exec("insert into mAdvertLocation (NewsID,MediaID,AdvertType,LocateID,Stages,LocateLeft,LocateTop,FrameTop,FrameHeight) values ('01','81','01','02',5,0,20000,25000,12000)");
+			Site.Exec("insert into tAdvert (NewsID,MediaID,RegionID,NewsDate,SectionID,EditionID,PageID,AdvertType,LocateID,ColorID,FileName,GenreID) values " +
+				"('01','81','01','2081-01-10','01','01','03','01','02','01','bottom83.eps','001'), ('01','81','01','2081-01-10','01','01','02','02','02','01',null,'002')");
+			string html = Site.Admin().Post("Duplicate/DuplicateUpdate.aspx", "txtNewsID", "01", "txtMediaID", "81", "txtRegionID", "01",
+				"txtNewsDate", "2081/01/10", "txtSectionID", "01", "txtEditionID", "01",
+				"txtDlcRegionID", "02", "txtDlcNewsDate", "2081/01/11", "txtDlcNSeriesID", "101");
+			Assert.Contains("window.opener.goBack()", html);
+			string manual = Site.ReadSjis(Site.SystemInfo("SDIGIInfo", "EdiText") + Name + "_０１１１/社会_manual.txt");
+			Assert.Matches("０２面　bottom81\\.eps　\\([0-9.]+,300\\.00\\)", manual);
+			Assert.Matches("０２面　bottom83\\.eps　\\([0-9.]+,200\\.00\\)", manual);
+			Assert.Matches("インナー広告.*０２面　　\\(", manual);
+		}
+
+		[Fact]
 		public void DeleteRemovesTheRegionsSectionOnly()
 		{
 			MakeIssue();

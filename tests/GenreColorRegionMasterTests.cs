@@ -106,6 +106,10 @@ namespace PELMERIO.Tests
 				"txtRegionName", "南部版", "txtRegionMark", "南", "txtSubTitle", "南部", "txtCooPerater", "南販売", "txtSeriesAdjust", "-2", "txtDateAdjust", "1"));
 			Assert.Equal(new[] { "01", "南部版", "南", "南部", "南販売", "-2", "1" }, Site.Rows(region)[0]);
 			Assert.Contains("name=\"txtSeriesAdjust\" value=\"-2\"", site.Get("Master/mRegion/mRegionEdit.aspx?NID=01&MID=14&RID=01"));
+			// an adjustment left empty is refused with a message; the region stays as saved
+			Assert.Contains("号数調整・日付調整は数値で入力してください", site.Post("Master/mRegion/mRegionEdit.aspx", "NID", "01", "MID", "14", "RID", "01",
+				"ACT", "update", "txtRegionName", "西部版", "txtRegionMark", "西", "txtSubTitle", "西部", "txtCooPerater", "西販売", "txtSeriesAdjust", "", "txtDateAdjust", "1"));
+			Assert.Equal(new[] { "01", "南部版", "南", "南部", "南販売", "-2", "1" }, Site.Rows(region)[0]);
 
 			Assert.Contains(Closed, site.Post("Master/mRegion/mRegionEdit.aspx", "NID", "01", "MID", "14", "RID", "01", "ACT", "delete",
 				"txtRegionName", "南部版", "txtSeriesAdjust", "-2", "txtDateAdjust", "1"));

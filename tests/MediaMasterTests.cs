@@ -20,6 +20,8 @@ namespace PELMERIO.Tests
 		{
 			foreach (string t in new[] { "mStyle", "mMedia" })
 				Site.Exec("delete from " + t + " where NewsID='01' and MediaID='10'");
+			Site.Exec("delete from mStyle where NewsID='02'");
+			Site.Exec("insert into mStyle (NewsID,MediaID,StyleID,StyleName) values ('02','00','01','他紙')");	// another paper's lower media
 			var site = Site.Admin();
 			Assert.Contains("mMedia_edit.aspx?NID=01&MID=", site.Get("Master/mMedia/mMedia.aspx?NID=01"));
 			Assert.Contains("name=\"txtMediaID\" value=\"10\"", site.Get("Master/mMedia/mMedia_edit.aspx?NID=01&MID=10"));
@@ -34,7 +36,8 @@ namespace PELMERIO.Tests
 			string styles = "select StyleID,StyleName,IsDefault,ShortName,ExternalID from mStyle where NewsID='01' and MediaID={0} order by StyleID";
 			var copied = Site.Rows(string.Format(styles, "'10'"));
 			Assert.NotEmpty(copied);
-			Assert.Equal(Site.Rows(string.Format(styles, "(select min(MediaID) from mStyle)")), copied);
+			Assert.Equal(Site.Rows(string.Format(styles, "(select min(MediaID) from mStyle where NewsID='01')")), copied);
+			Site.Exec("delete from mStyle where NewsID='02'");
 			Assert.Contains("<td>試験媒体10</td>", site.Get("Master/mMedia/mMedia.aspx?NID=01"));
 
 			form[7] = "試験媒体10改";

@@ -48,6 +48,10 @@ namespace PELMERIO.Tests
 			Assert.Equal(new[] { "01,A,01,02,0,001", "01,B,A,01,02,0,000", "02,A,01,01,5,002", "02,B,01,01,5,003" }, Pattern("T12平日"));
 			html = site.Get("Master/mPattern/mPattern.aspx?NID=01&MID=21");
 			Assert.Matches("openEdit\\('T12平日'\\)\">T12平日</a></td>\\s*<td></td>\\s*<td>2</td>", html);
+			// a pattern saved before it had pages is listed with none
+			Site.Exec("insert into mPatternName (NewsID,MediaID,PatternName,ViewOrder) values ('01','21','T12空',2)");
+			Assert.Matches("openEdit\\('T12空'\\)\">T12空</a></td>\\s*<td></td>\\s*<td>0</td>", site.Get("Master/mPattern/mPattern.aspx?NID=01&MID=21"));
+			Site.Exec("delete from mPatternName where NewsID='01' and MediaID='21' and PatternName='T12空'");
 
 			// a save that fails on a malformed row leaves the saved pattern as it was
 			Assert.ThrowsAny<Exception>(() => PostEdit(site, "ENT", "T12平日", "T12平日", "*01,01,02,0,A,,001,一面,B,A,001,一面／*02,01,01／"));
@@ -118,6 +122,26 @@ namespace PELMERIO.Tests
 				"chkPress", "2099/01/05,2099/01/07,2099/01/08,2099/01/09,2099/01/11,2099/01/12,2099/01/13,2099/01/14,2099/01/15");
 			Assert.Contains("window.opener.location.reload()", html);
 			Assert.Equal("01/04=100 01/05=101 01/07=102 01/08=103 01/09=104 01/11=105 01/12=106 01/13=107 01/14=108 01/15=109", Schedule());
+
+			// unchecking a day drops the calendar's own section of it; another section of that day stays
+			Site.Exec("insert into tSchedule (NewsID,MediaID,NewsDate,SectionID,EditionID) values ('01','21','2099-01-08','02','01')");
+			site.Post("Master/mCalendar/mCalendarList.aspx", "NID", "01", "MID", "21", "ACT", "ENT", "Onday", "true", "Offday", "true",
+				"BeginDatePicker", "2099/01/06", "EndDatePicker", "2099/01/18",
+				"chkPress", "2099/01/05,2099/01/07,2099/01/09,2099/01/11,2099/01/12,2099/01/13,2099/01/14,2099/01/15");
+			Assert.Equal("01/04=100 01/05=101 01/07=102 01/09=103 01/11=104 01/12=105 01/13=106 01/14=107 01/15=108", Schedule());
+			Assert.Equal(1L, Site.Scalar("select count(*) from tSchedule where MediaID='21' and NewsDate='2099-01-08' and SectionID='02'"));
+
+			// with press days hidden, the checked off days are added and the press days between them kept
+			site.Post("Master/mCalendar/mCalendarList.aspx", "NID", "01", "MID", "21", "ACT", "ENT", "Onday", "false", "Offday", "true",
+				"BeginDatePicker", "2099/01/06", "EndDatePicker", "2099/01/18", "chkPress", "2099/01/08,2099/01/10");
+			Assert.Equal("01/04=100 01/05=101 01/07=102 01/08=103 01/09=104 01/10=105 01/11=106 01/12=107 01/13=108 01/14=109 01/15=110", Schedule());
+
+			// 休刊日を指定 with 指定 months and none checked: no day is an off day
+			html = site.Post("Master/mCalendar/mCalendar.aspx", "NID", "01", "MID", "21", "ACT", "MAK", "optPressInterval", "02",
+				"optPattern", "02", "optMonth", "00", "optWeek", "01", "optDay", "01",
+				"BeginDatePicker", "2099/02/01", "EndDatePicker", "2099/02/03", "txtSeries", "200");
+			Assert.Contains("window.opener.goBack()", html);
+			Assert.EndsWith("01/31=200 02/01=201 02/02=202", Schedule());
 		}
 	}
 }

@@ -110,6 +110,17 @@ namespace PELMERIO.Tests
 			Assert.Contains("window.opener.goBack();", html);
 			Assert.Equal("t3_a", Site.Scalar("select LockUser from tSchedule where MediaID='31'"));
 
+			// a page of the section is in advert input: the section is refused even though its first page is free
+			Site.Exec("update tSchedule set LockUser=null where MediaID='31'");
+			Site.Exec("insert into tPages (NewsID,MediaID,NewsDate,SectionID,EditionID,PageID,ProcessID,LockUser) values " +
+				"('01','31','2031-03-02','01','01','01','A',null),('01','31','2031-03-02','01','01','02','A','t3_b')");
+			Assert.Contains("他のユーザーが広告情報を入力中です", Site.Login("t3_a", "pw").Get(Lock + "&ACT=OPEN"));
+			Assert.IsType<DBNull>(Site.Scalar("select LockUser from tSchedule where MediaID='31'"));
+
+			// the page list opens for a media saved without a name
+			Site.Exec("update mMedia set MediaName=null where NewsID='01' and MediaID='31'");
+			Assert.Contains("name=\"PressName\"", Site.Admin().Get("Schedule/PageListR.aspx?NewsDate=2031/03/02&SectionID=01&EditionID=01&" + Criteria));
+
 			var nobody = new Site();
 			nobody.Get(Lock + "&ACT=OPEN");
 			Assert.Equal("SessionTimeoutDLG.htm", nobody.Location.Substring(nobody.Location.LastIndexOf('/') + 1));

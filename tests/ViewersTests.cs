@@ -40,6 +40,8 @@ namespace PELMERIO.Tests
 			string left = site.Get("ViewSchedule/ScheduleFindL.aspx?DateType=2&DateBegin=&DateEnd=");
 			Assert.Contains("name=\"MediaGroup\" value=\"'61'\">試験媒体61", left);
 			Assert.Contains("name=\"NewsID\" value=\"01\"", left);
+			// no media checked: the default media group is listed
+			Assert.Contains("<th>発行日</th>", site.Get("ViewSchedule/ScheduleFindR.aspx?NewsID=01&DateType=2&DateBegin=2061/01/01&DateEnd=2061/01/31"));
 
 			string list = site.Get("ViewSchedule/ScheduleFindR.aspx?NewsID=01&DateType=2&MediaGroup=" + Uri.EscapeDataString("'61'")
 				+ "&DateBegin=2061/01/01&DateEnd=2061/01/31");

@@ -33,8 +33,8 @@ namespace PELMERIO
 			m_sqlConn.Open();
 
 			// QueryString取得
-			m_strNewsID = Request["NewsID"].Trim();
-			m_strMediaID = Request["MediaID"].Trim();
+			m_strNewsID = (Request["NewsID"] == null ? Constants.IDS_NEWSID : Request["NewsID"]).Trim();
+			m_strMediaID = (Request["MediaID"] == null ? Constants.IDS_MEDIAID : Request["MediaID"]).Trim();
 			m_strDateBegin = Request["DateBegin"];
 			m_strDateEnd = Request["DateEnd"];
 

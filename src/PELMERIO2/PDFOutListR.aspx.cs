@@ -113,6 +113,7 @@ namespace PELMERIO
 						 "  and MediaID=@MediaID " +
 						 " and NewsDate=@NewsDate " +
 						 " and SectionID < @SectionID " +
+						 " and EditionID = @EditionID " +
 						 " group by EditionID ; ";
 				m_sqlCmd.CommandText = strSQL;
 
@@ -409,6 +410,7 @@ namespace PELMERIO
 					 "   and EditionID = @EditionID ;";
 
 			strSQL += "insert into tPages " +
+					  " (NewsID,MediaID,NewsDate,SectionID,EditionID,PageID,GenreID,StyleID,ColorID) " +
 					  " select NewsID,MediaID,@NewsDate,@SectionID,@EditionID,PageID,GenreID,StyleID,ColorID " +
 					  " from mPattern " +
 					  " where NewsID = @NewsID " +

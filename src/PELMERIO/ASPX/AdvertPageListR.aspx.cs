@@ -72,7 +72,7 @@ namespace PELMERIO.ASPX
 			m_strNewsDate = Request["NDT"];
 			m_strSectionID = Request["SID"];
 			m_strEditionID = Request["EID"];
-			if( m_strNewsDate == "" )
+			if( m_strNewsDate == null || m_strNewsDate == "" )
 			{
 				m_dtNewsDate = System.DateTime.Today;
 				m_strNewsDate = m_dtNewsDate.ToString("yyyy/MM/dd");
@@ -222,7 +222,7 @@ namespace PELMERIO.ASPX
 			AddParameter("SectionID", m_strSectionID);
 			AddParameter("EditionID", m_strEditionID);
 			
-			strLockUser = ((string)m_sqlCmd.ExecuteScalar()).Trim();
+			strLockUser = Convert.ToString(m_sqlCmd.ExecuteScalar()).Trim();
 			if( strLockUser.Trim() != "" )
 				m_bPageBuilding = true;
 			else

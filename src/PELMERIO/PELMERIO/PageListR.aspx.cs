@@ -143,6 +143,7 @@ namespace PELMERIO
 				m_strPressInterval	= ((string)m_sqlDR["PressInterval"]).Trim();
 				m_strSwitchGenreList = m_sqlDR["SwitchGenreList"].ToString().Trim();
 			}
+			m_sqlDR.Close();
 			if(m_strPressInterval == Constants.IDS_PRESSINTERVAL_SPECIAL)
 			{
 				strSQL = "select nvl(PressName,' ') PressName from tSchedule "

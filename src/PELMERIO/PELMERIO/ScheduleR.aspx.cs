@@ -160,15 +160,13 @@ namespace PELMERIO.ASPX.Schedule
 					}
 		
 					// tPages中が編集中かどうかチェック
-					strSQL				= "select nvl(LockUser,' ')  LockUser " 
+					strSQL				= "select nvl(max(LockUser),' ')  LockUser " 
 						+ "from tPages "
 						+ "where NewsID = :NewsID "
 						+ "  and MediaID =:MediaID "
 						+ "  and NewsDate =:NewsDate "
 						+ "  and SectionID = :SectionID "
 						+ "  and EditionID = :EditionID "
-						+ " and rownum = 1 "
-						+ " order by LockUser desc "
 						;
 					m_sqlCmd.CommandText = strSQL;
 					m_sqlCmd.Parameters.Clear();

@@ -46,7 +46,7 @@ namespace PELMERIO.ASPX.Advert
 				" order by LockUser desc ";
 			m_sqlCmd.Parameters.Clear();
 			AddParameter("NewsID", m_strNewsID);
-			string strLockUser = (string)m_sqlCmd.ExecuteScalar();
+			string strLockUser = Convert.ToString(m_sqlCmd.ExecuteScalar());
 			if( strLockUser.Trim() != "" )
 			{
 				Response.Write(	@"
@@ -72,7 +72,7 @@ namespace PELMERIO.ASPX.Advert
 				" and SectionID = :SectionID "+
 				" and EditionID = :EditionID ";
 			SetKeyParameters();
-			strLockUser = (string)m_sqlCmd.ExecuteScalar();
+			strLockUser = Convert.ToString(m_sqlCmd.ExecuteScalar());
 			if( strLockUser.Trim() != "" )
 			{
 				Response.Write(@"
@@ -91,15 +91,16 @@ namespace PELMERIO.ASPX.Advert
 			}
 
 			// --- 広告情報入力中確認
-			m_sqlCmd.CommandText="select nvl(LockUser,' ') LockUser from tPages "+
+			m_sqlCmd.CommandText="select nvl(max(LockUser),' ') LockUser from tPages "+
 				" where NewsID = :NewsID "+
 				" and MediaID =:MediaID "+
 				" and RegionID =:RegionID "+
 				" and NewsDate =:NewsDate "+
 				" and SectionID = :SectionID "+
 				" and EditionID = :EditionID "+
-				" and rownum = 1 ";
+				" and LockUser <> :LockUser ";
 			SetKeyParameters();
+			AddParameter("LockUser", strUserID);
 			strLockUser = (string)m_sqlCmd.ExecuteScalar();
 			if( strLockUser!=null && strLockUser.Trim() != "" && strUserID != null && strLockUser.Trim() != strUserID.Trim() )
 			{

@@ -95,7 +95,7 @@ namespace PELMERIO.ASPX.Advert
 				AddParameter("NewsDate", m_strNewsDate);
 				AddParameter("SectionID", m_strSectionID);
 				AddParameter("EditionID", m_strEditionID);
-				strLockUser = (string)m_sqlCmd.ExecuteScalar();
+				strLockUser = Convert.ToString(m_sqlCmd.ExecuteScalar());
 				if( strLockUser.Trim() != "" )
 				{
 					Response.Write(@"

@@ -50,6 +50,8 @@ namespace PELMERIO.ASPX.ViewSchedule
 			// 初期化
 			m_strNewsID		= Request["NewsID"];
 			m_strMediaGroup	= Request["MediaGroup"];
+			if (m_strMediaGroup == null || m_strMediaGroup == "")
+				m_strMediaGroup = Constants.IDS_MEDIAGROUP;
 
 			m_strSectionGroup	= Request["SectionGroup"];
 			if (m_strSectionGroup == null || m_strSectionGroup == "")
@@ -67,8 +69,8 @@ namespace PELMERIO.ASPX.ViewSchedule
 
 			// 日付
 			DateTime	dtNow	= DateTime.Today;
-			if (m_strDateBegin == "") m_strDateBegin	= dtNow.ToString("yyyy/MM/dd");
-			if (m_strDateEnd == "")
+			if (m_strDateBegin == null || m_strDateBegin == "") m_strDateBegin	= dtNow.ToString("yyyy/MM/dd");
+			if (m_strDateEnd == null || m_strDateEnd == "")
 			{
 				DateTime	dt	= dtNow.AddDays(7);
 				m_strDateEnd	= dt.ToString("yyyy/MM/dd");
@@ -87,7 +89,7 @@ namespace PELMERIO.ASPX.ViewSchedule
 			string	strSQL	= "select MediaID, nvl(MediaName,' ') MediaName  "
 							+ "from mMedia "
 							+ "where NewsID=:NewsID "
-							+ "  and MediaID in (" + BindList(arParams, "MediaGroup", m_strMediaGroup) + ");";
+							+ "  and MediaID in (" + BindList(arParams, "MediaGroup", m_strMediaGroup) + ")";
 			m_sqlCmd.CommandText	= strSQL;
 			m_sqlCmd.Parameters.Clear();
 			m_sqlCmd.Parameters.Add(new OracleParameter("NewsID", (object)m_strNewsID ?? DBNull.Value));

@@ -275,17 +275,17 @@ namespace PELMERIO.ASPX.Master.mCalendar
 			if (m_strMonthType == "00")
 			{
 				String xMonth = p_dtToday.ToString("MM");
-				if (m_strMonthList.IndexOf(xMonth) < 0) return(!bRetVal);
+				if (m_strMonthList == null || m_strMonthList.IndexOf(xMonth) < 0) return(!bRetVal);
 			}
 			if (m_strWeekType == "00")
 			{	
 				int xWeek = ((p_dtToday.Day-1) / 7) + 1;
-				if (m_strWeekList.IndexOf(xWeek.ToString()) < 0) return(!bRetVal);
+				if (m_strWeekList == null || m_strWeekList.IndexOf(xWeek.ToString()) < 0) return(!bRetVal);
 			}
 			if (m_strDayType == "00")
 			{
 				int xDay = (int) p_dtToday.DayOfWeek;
-				if (m_strDayList.IndexOf(xDay.ToString()) < 0) return(!bRetVal);
+				if (m_strDayList == null || m_strDayList.IndexOf(xDay.ToString()) < 0) return(!bRetVal);
 			}
 			return(bRetVal);
 		}

@@ -169,9 +169,9 @@ namespace PELMERIO.ASPX.Master.mCalendar
 						}
 						else
 						{
+							// 発行日を表示していないので、チェックの位置は進めない
 							UpdateCalendar(xCur);
 							xALL_cur= xALL_cur + 1;
-							xARR_cur= xARR_cur + 1;
 						}
 					}
 					else if ((xCur != xALO) && (xCur == xARO))
@@ -286,7 +286,9 @@ namespace PELMERIO.ASPX.Master.mCalendar
 			xSQL		= "delete from tSchedule"
 				+ " where NewsID=:NewsID"
 				+ " and MediaID=:MediaID"
-				+ " and NewsDate='" + p_dtCur.ToString("yyyy/MM/dd") +"' ";
+				+ " and NewsDate='" + p_dtCur.ToString("yyyy/MM/dd")
+				+ "' and SectionID='"+Constants.IDS_SECTIONID
+				+ "' and EditionID='"+Constants.IDS_EDITIONID+"' ";
 			m_sqlCmd.CommandText = xSQL;
 			m_sqlCmd.Parameters.Clear();
 			m_sqlCmd.Parameters.Add(Param("NewsID", m_strNewsID));

@@ -47,7 +47,7 @@ namespace PELMERIO.ASPX.Master.mPattern
 			m_strMediaName = (string)m_sqlCmd.ExecuteScalar() ;
 
 			m_sqlCmd.CommandText = " select nvl(ViewOrder,0) ViewOrder,rtrim(t1.PatternName) PatternName, " +
-					" nvl(DayOfWeek,99) DayOfWeek,count(t2.PageID) PageCount from mPatternName t1 ," +
+					" nvl(DayOfWeek,99) DayOfWeek,count(t3.PageID) PageCount from mPatternName t1 ," +
 					"mPattern t2 , " +
 					" (select * from mPattern where ProcessID = 'A' " +
  					") t3 where t1.NewsID=:pNewsID "+
@@ -55,11 +55,11 @@ namespace PELMERIO.ASPX.Master.mPattern
    					"  and t1.NewsID=t2.NewsID(+) "+
    					"  and t1.MediaID=t2.MediaID(+) "+
    					"  and t1.PatternName=t2.PatternName(+) "+
-   					"  and t2.NewsID=t3.NewsID "+
-   					"  and t2.MediaID=t3.MediaID "+
-   					"  and t2.PatternName=t3.PatternName "+
-   					"  and t2.PageID=t3.PageID "+
-   					"  and t2.ProcessID=t3.ProcessID group by ViewOrder,t1.PatternName,DayOfWeek order by ViewOrder,t1.PatternName ";
+   					"  and t2.NewsID=t3.NewsID(+) "+
+   					"  and t2.MediaID=t3.MediaID(+) "+
+   					"  and t2.PatternName=t3.PatternName(+) "+
+   					"  and t2.PageID=t3.PageID(+) "+
+   					"  and t2.ProcessID=t3.ProcessID(+) group by ViewOrder,t1.PatternName,DayOfWeek order by ViewOrder,t1.PatternName ";
 			m_sqlCmd.Parameters.Clear () ;
 			AddParam( "pNewsID", m_strNewsID ) ;
 			AddParam( "pMediaID", m_strMediaID ) ;

@@ -152,6 +152,8 @@ namespace PELMERIO.ASPX.Master.mNewsName
 			}
 			else
 			{
+				//更新から登録までを一つのトランザクションにする（途中で失敗すれば接続を閉じるときにロールバック）
+				m_sqlCmd.Transaction = m_sqlConn.BeginTransaction () ;
 	            l_strSet = "update mSystemInfo set ValueString=:pValue  where SectionName='ScheduleSendInfo' and EntryName='ScheduleQueue'  " ;
 	            m_sqlCmd.CommandText = l_strSet ;
 				m_sqlCmd.Parameters.Clear () ;
@@ -261,6 +263,7 @@ namespace PELMERIO.ASPX.Master.mNewsName
 				m_sqlCmd.Parameters.Clear () ;
 				AddParam( "pNewsID", m_strNewsID ) ;
 		        m_sqlCmd.ExecuteNonQuery () ;
+				m_sqlCmd.Transaction.Commit () ;
 
 				Response.Write ( " <script language='jscript'>window.opener.goBack();window.close();</script>" );
 				Response.End ();

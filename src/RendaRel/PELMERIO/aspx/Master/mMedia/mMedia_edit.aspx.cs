@@ -253,7 +253,7 @@ namespace PELMERIO.ASPX.Master.mMedia
 			if( p_strAction == "insert" )
 			{
 				// mStyleへもコピー
-				cmdstr = "insert into mStyle  select NewsID,:NewMediaID,StyleID,StyleName,IsDefault,ShortName,ExternalID from mStyle where NewsID=:NewsID and MediaID=(select min(MediaID) from mStyle) " ;
+				cmdstr = "insert into mStyle  select NewsID,:NewMediaID,StyleID,StyleName,IsDefault,ShortName,ExternalID from mStyle where NewsID=:NewsID and MediaID=(select min(MediaID) from mStyle where NewsID=:NewsID) " ;
 				m_sqlCmd.Parameters.Clear() ;
 				AddParam( "NewMediaID", Request["txtMediaID"] ) ;
 				AddParam( "NewsID", m_strNewsID ) ;

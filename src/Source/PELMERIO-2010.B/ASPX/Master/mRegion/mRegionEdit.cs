@@ -79,8 +79,20 @@ namespace PELMERIO.ASPX.Master.mRegion
 			m_strCooPerater = Request["txtCooPerater"];
 			m_strSeriesAdjust = Request["txtSeriesAdjust"];
 			m_strDateAdjust = Request["txtDateAdjust"];
-			int nSeriesAdjust = Convert.ToInt32( m_strSeriesAdjust );
-			int nDateAdjust = Convert.ToInt32( m_strDateAdjust );
+			int nSeriesAdjust = 0;
+			int nDateAdjust = 0;
+			try
+			{
+				nSeriesAdjust = Convert.ToInt32( m_strSeriesAdjust );
+				nDateAdjust = Convert.ToInt32( m_strDateAdjust );
+			}
+			catch ( SystemException )
+			{
+				// 数値でない入力は登録せず、入力画面へ戻す
+				Response.Write( "<center><font size='+1' color='red'><b>号数調整・日付調整は数値で入力してください｡</b></font><br><br>" +
+					"<input type='button' value='&nbsp;戻る&nbsp;' onclick='history.back()'></center>" );
+				Response.End();
+			}
 			string strSQL = null;
 
 			m_sqlCmd.Parameters.Clear();
