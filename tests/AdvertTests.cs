@@ -143,6 +143,12 @@ namespace PELMERIO.Tests
 			Assert.Equal(new[] { "01", "01", "01", "71", "M710105B501SOGO.eps", null, null, "001" }, rows[0]);
 			Assert.Equal(new[] { "01", "02", "11", "72", "M710105N101SOGO.tif", null, null, "001" }, rows[1]);
 
+			// another user's advert input on a later page of the section stops the rebuild
+			Site.Exec("insert into mUsers (UserID, UserName, Password) values ('t7_other', 't7', 'pw')");
+			Site.Exec("update tPages set LockUser='t7_other' where MediaID='71' and PageID='04'");
+			Assert.Contains("他のユーザーが広告情報を入力中です", site.Get("Advert/AdvertEntryEx.aspx?NID=01&MID=71&RID=01&NDT=2071/01/05&SID=01&EID=01"));
+			Assert.Equal(rows, Adverts());
+
 			// a day with no schedule row lists no pages
 			Assert.DoesNotContain("OpenPage('", site.Get("AdvertPageListR.aspx?" + Keys.Replace("NDT=2071/01/05", "NDT=2071/01/06")));
 		}
