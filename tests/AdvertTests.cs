@@ -74,9 +74,10 @@ namespace PELMERIO.Tests
 			Assert.Contains("src=\"Advert/AdvertEditRU.aspx?", html);
 			Assert.Contains("<td>SOGO</td>", site.Get("Advert/AdvertEditL.aspx?" + Keys + "&PID=02&ACT=OPEN"));
 			// the page number of a later section counts the earlier sections' pages of its own edition
-			foreach (string[] p in new[] { new[] { "01", "02", "01" }, new[] { "01", "02", "02" }, new[] { "02", "02", "01" } })
+			// (a page counts once, whatever its processes)
+			foreach (string[] p in new[] { new[] { "01", "02", "01", "A" }, new[] { "01", "02", "01", "B" }, new[] { "01", "02", "02", "A" }, new[] { "02", "02", "01", "A" } })
 				Site.Exec("insert into tPages (NewsID, MediaID, RegionID, NewsDate, SectionID, EditionID, PageID, ProcessID, GenreID, StyleID) " +
-					"values ('01','71','01','2071-01-05',@p0,@p1,@p2,'A','001','01')", p[0], p[1], p[2]);
+					"values ('01','71','01','2071-01-05',@p0,@p1,@p2,@p3,'001','01')", p[0], p[1], p[2], p[3]);
 			Assert.Contains("<td>面</td><td>3</td>", site.Get("Advert/AdvertEditL.aspx?" + Keys.Replace("SID=01&EID=01", "SID=02&EID=02") + "&PID=01"));
 			html = site.Get("Advert/AdvertEditRU.aspx?" + Keys + "&PID=02");
 			Assert.Contains("name=\"FileName\" size=\"30\" value=\"old.tif\"", html);

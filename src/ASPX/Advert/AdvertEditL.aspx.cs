@@ -156,7 +156,7 @@ namespace PELMERIO.ASPX.Advert
 			 * 面数を取得する
 			 **********************************************************************************/
 			m_nPageOffset = 0 ;
-			strSQL = "select EditionID,count(PageID) PageCount from tPages" 
+			strSQL = "select EditionID,count(distinct SectionID || PageID) PageCount from tPages" 
 				+ "  where NewsID=:NID" 
 				+ "   and MediaID=:MID"
 				+ "  and NewsDate=:NDT"

@@ -209,7 +209,7 @@ namespace PELMERIO.ASPX.Advert
 			m_sqlDR.Close();
 
 			m_nPageOffset = 0;
-			strSQL =	"select EditionID,count(PageID) PageCount" + 
+			strSQL =	"select EditionID,count(distinct SectionID || PageID) PageCount" + 
 						" from tPages" +
 						" where NewsID=:NID " +
 						"	and MediaID=:MID " +
