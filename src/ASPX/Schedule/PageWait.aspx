@@ -1,1 +1,1 @@
-<%@ Page language="c#" Codebehind="ScheduleR.aspx.cs" AutoEventWireup="false" Inherits="PELMERIO.ASPX.Schedule.PageWait" %>
+<%@ Page language="c#" Codebehind="PageWait.aspx.cs" AutoEventWireup="false" Inherits="PELMERIO.ASPX.Schedule.PageWait" %>

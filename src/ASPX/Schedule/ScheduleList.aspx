@@ -1,4 +1,4 @@
-<%@ Page language="c#" Codebehind="ScheduleListR.aspx.cs" AutoEventWireup="false" Inherits="PELMERIO.ScheduleList" %>
+<%@ Page language="c#" Codebehind="ScheduleList.aspx.cs" AutoEventWireup="false" Inherits="PELMERIO.ScheduleList" %>
 <HTML>
 	<HEAD>
 		<title>面構成</title>
