@@ -31,7 +31,7 @@ foreach (System.Data.DataRow dr in m_dtRegionMaster.Rows) {
 	int nDateAdjust = dr["DATEADJUST"] == DBNull.Value ? 0 : Convert.ToInt32(dr["DATEADJUST"]);
 	int nSeriesAdjust = dr["SERIESADJUST"] == DBNull.Value ? 0 : Convert.ToInt32(dr["SERIESADJUST"]);
 	string strDate = m_dtNewsDate.AddDays(nDateAdjust - m_intDateAdjust).ToString("yyyy/MM/dd");
-	string strSeries = bSeries ? (nSeries + nSeriesAdjust - m_intSeriesID).ToString() : m_strSeriesID; %>
+	string strSeries = bSeries ? (nSeries + nSeriesAdjust - m_intSeriesAdjust).ToString() : m_strSeriesID; %>
 				<tr>
 					<td><input type="checkbox" name="txtDlcRegionID" value="<%= strRegionID %>" onclick="OnCheck(this)"></td>
 					<td><%= dr["REGIONNAME"] %></td>

@@ -23,7 +23,7 @@ namespace PELMERIO.ASPX.Duplicate
 
 		public string m_strNewsID, m_strMediaID, m_strRegionID,
 		m_strSectionID, m_strEditionID, m_strSeriesID;
-		public int m_intDateAdjust=0, m_intSeriesID=0;
+		public int m_intDateAdjust=0, m_intSeriesAdjust=0;
 		public DateTime m_dtNewsDate;
 
 		public DataTable m_dtRegionMaster;
@@ -44,12 +44,12 @@ namespace PELMERIO.ASPX.Duplicate
 			m_strSeriesID = Request["SeriesID"].Trim();
 			m_dtNewsDate = Convert.ToDateTime(Request["NewsDate"].Trim());
 
-			GetMeiaNameRegionName();
+			GetMediaNameRegionName();
 			GetRegionMaster();
 		}
 
 		//媒体名取得
-		private void GetMeiaNameRegionName()
+		private void GetMediaNameRegionName()
 		{
 			string strSQL = 
 				"SELECT A.REGIONNAME as RegionName, nvl(B.MEDIANAME,' ') as MEDIANAME "+
@@ -99,7 +99,7 @@ namespace PELMERIO.ASPX.Duplicate
 			{
 				if(Convert.ToString(dr["REGIONID"]).Equals(m_strRegionID))
 				{
-					m_intSeriesID = Convert.ToInt32(dr["SERIESADJUST"]);
+					m_intSeriesAdjust = Convert.ToInt32(dr["SERIESADJUST"]);
 					m_intDateAdjust = Convert.ToInt32(dr["DATEADJUST"]);
 					break;
 				}

@@ -31,8 +31,6 @@ namespace PELMERIO
 		public	string					m_strSendStatus;
 		public	bool							m_bFixedMark = false;
 		public	bool							m_bCanFix = false;
-		[System.Runtime.CompilerServices.SpecialName]
-		public	string					_Deleted;
 		public	string					m_strSwitchGenreList;
 		public	int							m_nProcessCount;
 		private void Page_Load(object sender, System.EventArgs e)
