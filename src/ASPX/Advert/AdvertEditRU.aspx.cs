@@ -95,8 +95,7 @@ namespace PELMERIO.ASPX.Advert
 
 				LoadInitialData();
 
-			DateTime	dtNewsDate	= System.Convert.ToDateTime(m_strNewsDate);
-			m_strMMDD				= dtNewsDate.ToString("MMdd");
+			m_strMMDD				= System.Convert.ToDateTime(m_strNewsDate).ToString("MMdd");
 
 			LoadData();
 

@@ -49,14 +49,11 @@ namespace PELMERIO
 
 			if(m_strDateBegin == null || m_strDateBegin == "")
 			{
-				DateTime Today = DateTime.Today;
-				m_strDateBegin = Today.ToString("yyyy/MM/dd");
+				m_strDateBegin = DateTime.Today.ToString("yyyy/MM/dd");
 			}
 			if(m_strDateEnd == null || m_strDateEnd == "")
 			{
-				DateTime Today = DateTime.Today;
-				DateTime SevenDay = Today.AddDays(7);
-				m_strDateEnd = SevenDay.ToString("yyyy/MM/dd");
+				m_strDateEnd = DateTime.Today.AddDays(7).ToString("yyyy/MM/dd");
 			}
 
 			m_dtBegin = Convert.ToDateTime(m_strDateBegin);
