@@ -790,10 +790,10 @@ namespace PELMERIO.ASPX.Duplicate
 				strBuffer = strBuffer.Replace("#MONTH#",m_strMonth);
 				strBuffer = strBuffer.Replace("#DAY#",m_strDay);
 				strBuffer = strBuffer.Replace("#GENRE#",p_strGenreNameS);
-				strBuffer = strBuffer.Replace("#LEFT#",((double)p_nLocateLeft/(double)100).ToString("0.00"));
-				strBuffer = strBuffer.Replace("#TOP#",((double)p_nLocateTop/(double)100).ToString("0.00"));
-				strBuffer = strBuffer.Replace("#WIDTH#",((double)p_nLocateWidth/(double)100).ToString("0.00"));
-				strBuffer = strBuffer.Replace("#HEIGHT#",((double)p_nLocateHeight/(double)100).ToString("0.00"));
+				strBuffer = strBuffer.Replace("#LEFT#",((double)p_nLocateLeft/100).ToString("0.00"));
+				strBuffer = strBuffer.Replace("#TOP#",((double)p_nLocateTop/100).ToString("0.00"));
+				strBuffer = strBuffer.Replace("#WIDTH#",((double)p_nLocateWidth/100).ToString("0.00"));
+				strBuffer = strBuffer.Replace("#HEIGHT#",((double)p_nLocateHeight/100).ToString("0.00"));
 
 				mTextWriter.WriteLine(strBuffer);
 			}
@@ -859,8 +859,8 @@ namespace PELMERIO.ASPX.Duplicate
 					strBuffer = strBuffer.Replace("#GENRE#",p_strGenreNameS);
 					strBuffer = strBuffer.Replace("#PAGE#",Common.ToWide(p_strPageID));
 					strBuffer = strBuffer.Replace("#FILENAME#",p_strBottomAdvertFile);
-					strBuffer = strBuffer.Replace("#LEFT#",((double)nLocateLeft/(double)100).ToString("0.00"));
-					strBuffer = strBuffer.Replace("#TOP#",((double)p_nLocateTop/(double)100).ToString("0.00"));
+					strBuffer = strBuffer.Replace("#LEFT#",((double)nLocateLeft/100).ToString("0.00"));
+					strBuffer = strBuffer.Replace("#TOP#",((double)p_nLocateTop/100).ToString("0.00"));
 
 					mTextWriter.WriteLine(strBuffer);
 					nRecordCount++;
@@ -912,8 +912,8 @@ namespace PELMERIO.ASPX.Duplicate
 						strBuffer = strBuffer.Replace("#GENRE#",p_strGenreNameS);
 						strBuffer = strBuffer.Replace("#PAGE#",Common.ToWide(p_strPageID));
 						strBuffer = strBuffer.Replace("#FILENAME#",strBottomAdvertFile2);
-						strBuffer = strBuffer.Replace("#LEFT#",((double)m_nSpreadOriginX/(double)100).ToString("0.00"));
-						strBuffer = strBuffer.Replace("#TOP#",((double)nLocateTop/(double)100).ToString("0.00"));
+						strBuffer = strBuffer.Replace("#LEFT#",((double)m_nSpreadOriginX/100).ToString("0.00"));
+						strBuffer = strBuffer.Replace("#TOP#",((double)nLocateTop/100).ToString("0.00"));
 						
 						mTextWriter.WriteLine(strBuffer);
 						nRecordCount++;
@@ -958,8 +958,8 @@ namespace PELMERIO.ASPX.Duplicate
 					strBuffer = strBuffer.Replace("#GENRE#",p_strGenreNameS);
 					strBuffer = strBuffer.Replace("#PAGE#",Common.ToWide(p_strPageID));
 					strBuffer = strBuffer.Replace("#FILENAME#",((string)mDataReader2["FileName"]).Trim());
-					strBuffer = strBuffer.Replace("#LEFT#",((double)Convert.ToInt32(mDataReader2["LocateLeft"])/(double)100).ToString("0.00"));
-					strBuffer = strBuffer.Replace("#TOP#",((double)Convert.ToInt32(mDataReader2["LocateTop"])/(double)100).ToString("0.00"));
+					strBuffer = strBuffer.Replace("#LEFT#",((double)Convert.ToInt32(mDataReader2["LocateLeft"])/100).ToString("0.00"));
+					strBuffer = strBuffer.Replace("#TOP#",((double)Convert.ToInt32(mDataReader2["LocateTop"])/100).ToString("0.00"));
 					
 					mTextWriter.WriteLine(strBuffer);
 					nRecordCount++;
@@ -1001,8 +1001,8 @@ namespace PELMERIO.ASPX.Duplicate
 						strBuffer = strBuffer.Replace("#GENRE#",p_strGenreNameS);
 						strBuffer = strBuffer.Replace("#PAGE#",Common.ToWide(p_strPageID));
 						strBuffer = strBuffer.Replace("#FILENAME#",((string)mDataReader2["FileName"]).Trim());
-						strBuffer = strBuffer.Replace("#LEFT#",((double)Convert.ToInt32(mDataReader2["LocateLeft"])/(double)100).ToString("0.00"));
-						strBuffer = strBuffer.Replace("#TOP#",((double)Convert.ToInt32(mDataReader2["LocateTop"])/(double)100).ToString("0.00"));
+						strBuffer = strBuffer.Replace("#LEFT#",((double)Convert.ToInt32(mDataReader2["LocateLeft"])/100).ToString("0.00"));
+						strBuffer = strBuffer.Replace("#TOP#",((double)Convert.ToInt32(mDataReader2["LocateTop"])/100).ToString("0.00"));
 						
 						mTextWriter.WriteLine(strBuffer);
 						nRecordCount++;
