@@ -220,9 +220,9 @@ namespace PELMERIO.ASPX.Schedule
 			{
 				// 新規の場合はデフォルト値登録
 				if(m_strSectionID == "")
-					m_strSectionID		= "01";
+					m_strSectionID		= Constants.IDS_SECTIONID;
 				if(m_strEditionID == "")
-					m_strEditionID		= "01";
+					m_strEditionID		= Constants.IDS_EDITIONID;
 
 				// 編集中フラグをクリア
 				strSQL = "update tSchedule "

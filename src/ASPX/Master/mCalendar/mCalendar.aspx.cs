@@ -121,8 +121,8 @@ namespace PELMERIO.ASPX.Master.mCalendar
 						+" and MediaID=:MediaID"
 						+" and to_char(NewsDate,'yyyy/mm/dd') >='"+dtStart.ToString("yyyy/MM/dd")
 						+"' and to_char(NewsDate,'yyyy/mm/dd') <='"+dtEnd.ToString("yyyy/MM/dd")
-						+"' and SectionID='01'"
-						+" and EditionID='01'" 
+						+"' and SectionID='"+Constants.IDS_SECTIONID+"'"
+						+" and EditionID='"+Constants.IDS_EDITIONID+"'" 
 						+" order by NewsDate ";
 					OracleDataAdapter 	adp = new OracleDataAdapter (strSelSQL,Constants.IDS_CONNECTION);
 					adp.SelectCommand.Parameters.Add(Param("NewsID", m_strNewsID));

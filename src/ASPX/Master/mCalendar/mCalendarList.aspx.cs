@@ -190,7 +190,7 @@ namespace PELMERIO.ASPX.Master.mCalendar
 					+" where NewsID=:NewsID"
 					+"  and MediaID=:MediaID"
 					+"  and NewsDate >'"+m_dtEnd.ToString("yyyy/MM/dd")
-					+"'	 and SectionID='01' and EditionID='01'"
+					+"'	 and SectionID='"+Constants.IDS_SECTIONID+"' and EditionID='"+Constants.IDS_EDITIONID+"'"
 					+" order by NewsDate ";
 				adp = new OracleDataAdapter (xSQL,Constants.IDS_CONNECTION);
 				adp.SelectCommand.Parameters.Add(Param("NewsID", m_strNewsID));
