@@ -47,8 +47,7 @@ namespace PELMERIO
 			}
 			if (m_strDateEnd == null || m_strDateEnd.Trim() == "")
 			{
-				DateTime dtDate2 = dtDate.AddDays(7);
-				m_strDateEnd = dtDate2.ToString("yyyy/MM/dd");
+				m_strDateEnd = dtDate.AddDays(7).ToString("yyyy/MM/dd");
 			}
 			// Media名の取得
 			string strSQL;

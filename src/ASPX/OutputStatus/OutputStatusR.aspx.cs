@@ -170,13 +170,13 @@ namespace PELMERIO.ASPX.OutputStatus
 		/// </summary>
 		private void AddNewsData()
 		{
-			int iPageID=1;	//ページID
+			int iProcessNo=1;	//工程順番
 
 			//リストの初期化
 			m_arNewsData.Clear();
 			
 			//初期化
-			iPageID = 1;
+			iProcessNo = 1;
 			int j= 0;
 			while(m_sqlDR.Read())
 			{
@@ -189,7 +189,7 @@ namespace PELMERIO.ASPX.OutputStatus
 				}
 
 				//5工程分を1面の情報として代入
-				for ( ; iPageID < m_nProcessCount; iPageID++)
+				for ( ; iProcessNo < m_nProcessCount; iProcessNo++)
 				{
 					m_sqlDR.Read(); //次工程の情報を読み込む
 					//紙記事以外なので記事形態以降を代入
@@ -198,7 +198,7 @@ namespace PELMERIO.ASPX.OutputStatus
 						strBuf += "," + m_sqlDR[j];
 					}
 				}
-				iPageID = 1;	//初期化
+				iProcessNo = 1;	//初期化
 				// 1面のデータになる
 				m_arNewsData.Add(strBuf);
 			}

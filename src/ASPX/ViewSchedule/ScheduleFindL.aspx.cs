@@ -55,10 +55,10 @@ namespace PELMERIO.ASPX.ViewSchedule
 			string strSQL	= "select rtrim(nvl(MediaID,' ')) MediaID,rtrim(nvl(MediaName,' ')) MediaName from mMedia "
 							+ "where NewsID=:NewsID "
 							+ "order by MediaID ";
-			OracleDataAdapter	dt	= new OracleDataAdapter(strSQL, Constants.IDS_CONNECTION);
-			dt.SelectCommand.Parameters.Add(new OracleParameter("NewsID", (object)m_strNewsID ?? DBNull.Value));
+			OracleDataAdapter	da	= new OracleDataAdapter(strSQL, Constants.IDS_CONNECTION);
+			da.SelectCommand.Parameters.Add(new OracleParameter("NewsID", (object)m_strNewsID ?? DBNull.Value));
 			m_dtViewSchedule		= new DataTable();	
-			dt.Fill(m_dtViewSchedule);
+			da.Fill(m_dtViewSchedule);
 		}
 		/// <summary>
 		/// ページアンロード

@@ -72,8 +72,7 @@ namespace PELMERIO.ASPX.ViewSchedule
 			if (m_strDateBegin == null || m_strDateBegin == "") m_strDateBegin	= dtNow.ToString("yyyy/MM/dd");
 			if (m_strDateEnd == null || m_strDateEnd == "")
 			{
-				DateTime	dt	= dtNow.AddDays(7);
-				m_strDateEnd	= dt.ToString("yyyy/MM/dd");
+				m_strDateEnd	= dtNow.AddDays(7).ToString("yyyy/MM/dd");
 			}
 
 			// データ取得
@@ -143,14 +142,14 @@ namespace PELMERIO.ASPX.ViewSchedule
 							+ "   and t1.NewsDate between :DateBegin and :DateEnd "
 							+ "   order by t1.NewsDate,t1.MediaID,t1.SectionID,t1.EditionID ";
 
-			OracleDataAdapter	dt	= new OracleDataAdapter(strSQL, Constants.IDS_CONNECTION);
-			dt.SelectCommand.Parameters.Add(new OracleParameter("NewsID", (object)m_strNewsID ?? DBNull.Value));
-			dt.SelectCommand.Parameters.Add(new OracleParameter("DateBegin", (object)m_strDateBegin ?? DBNull.Value));
-			dt.SelectCommand.Parameters.Add(new OracleParameter("DateEnd", (object)m_strDateEnd ?? DBNull.Value));
+			OracleDataAdapter	da	= new OracleDataAdapter(strSQL, Constants.IDS_CONNECTION);
+			da.SelectCommand.Parameters.Add(new OracleParameter("NewsID", (object)m_strNewsID ?? DBNull.Value));
+			da.SelectCommand.Parameters.Add(new OracleParameter("DateBegin", (object)m_strDateBegin ?? DBNull.Value));
+			da.SelectCommand.Parameters.Add(new OracleParameter("DateEnd", (object)m_strDateEnd ?? DBNull.Value));
 			foreach (OracleParameter oParam in arParams)
-				dt.SelectCommand.Parameters.Add(oParam);
+				da.SelectCommand.Parameters.Add(oParam);
 			m_dtViewSchedule	= new DataTable();
-			dt.Fill(m_dtViewSchedule);
+			da.Fill(m_dtViewSchedule);
 		}
 		/// <summary>
 		/// カンマ区切りの値をバインド変数に展開
