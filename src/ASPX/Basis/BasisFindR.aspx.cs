@@ -45,8 +45,7 @@ namespace PELMERIO
 			}
 			if (m_strDateEnd == "")
 			{
-				System.DateTime dtDateEnd = dtDate.AddDays(14);
-				m_strDateEnd = dtDateEnd.ToString("yyyy/MM/dd");
+				m_strDateEnd = dtDate.AddDays(14).ToString("yyyy/MM/dd");
 			}
 			LoadInitialData();
 		}

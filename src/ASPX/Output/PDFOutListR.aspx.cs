@@ -58,9 +58,9 @@ namespace PELMERIO
 			else
 				m_dtNewsDate = Convert.ToDateTime(m_strNewsDate);
 			if ( m_strSectionID == "" )
-				m_strSectionID = "01";
+				m_strSectionID = Constants.IDS_SECTIONID;
 			if ( m_strEditionID == "" )
-				m_strEditionID = "01";
+				m_strEditionID = Constants.IDS_EDITIONID;
 			if ( m_strDeviceID == "" )
 				m_strDeviceID = "CTP";
 

@@ -34,11 +34,11 @@ namespace PELMERIO.ASPX.Master.mRegion
 			m_strRegionID = Request["RID"];
 
 			string sAct = Request["ACT"];
-			if ( sAct == null ) LoadDate();
+			if ( sAct == null ) LoadData();
 			else Update_mRegion( sAct );
 		}
 
-		private void LoadDate()
+		private void LoadData()
 		{
 			string strSQL;
 
