@@ -47,8 +47,7 @@ namespace PELMERIO.ASPX.Advert
 
 			LoadInitialData() ;
 
-			DateTime strDate = Convert.ToDateTime(m_strNewsDate) ;
-			m_strMMDD = strDate.ToString("MMdd") ;
+			m_strMMDD = Convert.ToDateTime(m_strNewsDate).ToString("MMdd") ;
 		}
 
 		private static void AddParameter(OracleParameterCollection parameters, string strName, string strValue)
@@ -196,7 +195,7 @@ namespace PELMERIO.ASPX.Advert
 				+ "  and MediaID = :MID" 
 				+ "  and AdvertType = '" + Constants.IDS_ADVERTTYPE_INNER + "' " ;
 
-			if ( m_strStyleID == "03" || m_strStyleID == "04" || m_strStyleID == "05" )
+			if ( m_strStyleID == Constants.IDN_STYLECODE_SPREAD_A || m_strStyleID == Constants.IDN_STYLECODE_SPREAD_B || m_strStyleID == Constants.IDN_STYLECODE_SPREAD_C )
 				strSQL += " and ( PageStyle is null or PageStyle = '00' or PageStyle = '02' ) " ;
 			else
 				strSQL += " and ( PageStyle is null or PageStyle = '00' or PageStyle = '01' ) " ;

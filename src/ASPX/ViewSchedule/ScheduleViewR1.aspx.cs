@@ -37,7 +37,7 @@ namespace PELMERIO.ASPX.ViewSchedule
 		public string m_strFixedID;
 		
 		// 連動記事ID
-		public string m_strSriesID;
+		public string m_strSeriesID;
 
 		public System.Collections.ArrayList m_arNewsData = new System.Collections.ArrayList();
 

@@ -440,7 +440,7 @@ namespace PELMERIO.ASPX.Master.mPattern
 
 			string strSQL;
 			int		i;
-			string	strSQL2;
+			string	strOneLine;
 			string[]	arRow;
 			int			j;
 
@@ -486,8 +486,8 @@ namespace PELMERIO.ASPX.Master.mPattern
 			//行数ぶん
 			for ( i = 0 ; i < this.m_arNewsData.Count ; i++ )
 			{
-				strSQL2 = (string)this.m_arNewsData[i];
-				arRow = strSQL2.Split(',');
+				strOneLine = (string)this.m_arNewsData[i];
+				arRow = strOneLine.Split(',');
 
 				//工程数ぶん
 				for ( j = 0 ; j < this.m_nProcessCount ; j++ )
