@@ -1,6 +1,6 @@
 -- PELMERIO schema: Oracle DDL (CHAR, VARCHAR2, NUMBER, DATE) that MariaDB accepts in
 -- sql_mode ORACLE,EMPTY_STRING_IS_NULL. 18 tables, no views, no sequences (the code makes new IDs with
--- nvl(max(x),0)+1). Reconstructed from the SQL in src/ (see analysis/schema.md).
+-- nvl(max(x),0)+1). Reconstructed from the SQL in src/.
 -- Codes (NewsID, MediaID, RegionID, SectionID, EditionID, PageID, StyleID, ColorID, ...) are text with
 -- zero-padded digits: the code reads them with (string) casts and also does arithmetic on some (max+1,
 -- to_number, Convert.ToInt32), which works on digit text.

@@ -24,24 +24,9 @@ namespace PELMERIO.Tests
 				"('01',@p0,'2041-03-04','01','01','03','A','003','01',0,'7'),('01',@p0,'2041-03-04','01','01','04','A','004','01',5,'0')", mid);
 		}
 
-		// the files that a build of media mid named name writes (triggers, batches, queue requests)
-		static List<string> Written(string mid, string name)
-		{
-			var files = new List<string>();
-			string text = Site.SystemInfo("SDIGIInfo", "EdiText"), batch = Site.SystemInfo("SDIGIInfo", "EdiBatch");
-			string queue = Site.SystemInfo("BatchJobInfo", "CommandQueuePath").Replace("#ROOT#", Site.SystemInfo("PELMERIOInfo", "SystemRoot"));
-			if (Directory.Exists(text))
-				files.AddRange(Directory.GetDirectories(text, name + "_*").SelectMany(d => Directory.GetFiles(d)));
-			if (Directory.Exists(batch))
-				files.AddRange(Directory.GetFiles(batch, "basis_" + name + "_*"));
-			if (Directory.Exists(queue))
-				files.AddRange(Directory.GetFiles(queue).Where(f => Site.ReadSjis(f).Contains("MediaID=" + mid)));
-			return files;
-		}
-
 		static void Clean(string mid, string name)
 		{
-			foreach (string f in Written(mid, name))
+			foreach (string f in Site.Written(mid, name))
 				File.Delete(f);
 		}
 
@@ -95,7 +80,7 @@ namespace PELMERIO.Tests
 			Assert.Equal(new[] { "一面", "社会" }, batches.Select(f => Path.GetFileName(f).Split('_')[3]).OrderBy(s => s));
 			string batch = Site.ReadSjis(batches.Single(f => f.Contains("社会")));
 			Assert.Contains("LOADTRIGGER GUIDELINE /台紙41/０３月０４日/社会/００４Ａ１", batch);
-			var queue = Written("41", "台紙41").Select(Site.ReadSjis).Where(q => q.StartsWith("[CommandInfo]")).ToList();
+			var queue = Site.Written("41", "台紙41").Select(Site.ReadSjis).Where(q => q.StartsWith("[CommandInfo]")).ToList();
 			Assert.Equal(2, queue.Count);
 			Assert.Contains(queue, q => q.Contains("PageID=04") && q.Contains("Run=sdigibatch " + Path.GetFileName(batches.Single(f => f.Contains("社会")))));
 
@@ -132,7 +117,7 @@ namespace PELMERIO.Tests
 			string html = site.Post("Basis/BasisBuildJob.aspx", ListForm(list, "0", "01", "04"));
 			Assert.Contains("組体裁情報が正しく登録されていません", html);
 			Assert.DoesNotContain("台紙作成を依頼しました", html);
-			Assert.Empty(Written("42", "台紙42"));
+			Assert.Empty(Site.Written("42", "台紙42"));
 			Assert.Equal("0", (string)Site.Scalar("select BuildBasis from tPages where MediaID='42' and PageID='01'"));
 		}
 	}

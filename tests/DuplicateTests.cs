@@ -27,21 +27,6 @@ namespace PELMERIO.Tests
 				"('01','81','01','2081-01-10','01','01','01','02','01','01','inner81.eps','001'),('01','81','01','2081-01-10','01','01','02','01','01','01','bottom81.eps','002')");
 		}
 
-		// the files that a duplication on media '81' writes (triggers, batches, queue requests)
-		static List<string> Written()
-		{
-			var files = new List<string>();
-			string text = Site.SystemInfo("SDIGIInfo", "EdiText"), batch = Site.SystemInfo("SDIGIInfo", "EdiBatch");
-			string queue = Site.SystemInfo("BatchJobInfo", "CommandQueuePath").Replace("#ROOT#", Site.SystemInfo("PELMERIOInfo", "SystemRoot"));
-			if (Directory.Exists(text))
-				files.AddRange(Directory.GetDirectories(text, Name + "_*").SelectMany(d => Directory.GetFiles(d)));
-			if (Directory.Exists(batch))
-				files.AddRange(Directory.GetFiles(batch, "basis_" + Name + "_*"));
-			if (Directory.Exists(queue))
-				files.AddRange(Directory.GetFiles(queue).Where(f => Site.ReadSjis(f).Contains("MediaID=81")));
-			return files;
-		}
-
 		static string[] Rows(string table, string region) =>
 			Site.Rows("select date_format(NewsDate,'%Y/%m/%d'), count(*) from " + table +
 				" where MediaID='81' and RegionID=@p0 group by NewsDate", region).Select(r => string.Join(" ", r)).ToArray();
@@ -50,7 +35,7 @@ namespace PELMERIO.Tests
 		public void FixedSectionIsCopiedToTheCheckedRegionsWithItsFiles()
 		{
 			MakeIssue();
-			foreach (string f in Written())
+			foreach (string f in Site.Written("81", Name))
 				File.Delete(f);
 			var site = Site.Admin();
 
@@ -100,9 +85,9 @@ namespace PELMERIO.Tests
 			string copy = "/" + Name + "/０１月１１日/社会/００２Ａ１";
 			Assert.Contains(batches.Select(Site.ReadSjis), b => b == "CREATEGROUP /" + Name + "/０１月１１日/社会\n" +
 				"DUPLICATEDOCUMENT /" + Name + "/０１月１０日/社会/００２Ａ１ " + copy + "\nLOADTRIGGER GUIDELINE " + copy + "\nLOADTRIGGER MARGIN " + copy + "\n");
-			var queue = Written().Select(Site.ReadSjis).Where(q => q.StartsWith("[CommandInfo]")).ToList();
+			var queue = Site.Written("81", Name).Select(Site.ReadSjis).Where(q => q.StartsWith("[CommandInfo]")).ToList();
 			Assert.Equal(4, queue.Count);
-			Assert.DoesNotContain(Written(), f => System.Text.RegularExpressions.Regex.IsMatch(f + Site.ReadSjis(f), "#[A-Z_]+#"));
+			Assert.DoesNotContain(Site.Written("81", Name), f => System.Text.RegularExpressions.Regex.IsMatch(f + Site.ReadSjis(f), "#[A-Z_]+#"));
 			Assert.Contains(queue, q => q.Contains("RegionID=02") && q.Contains("NewsDate=2081/01/11") && q.Contains("PageID=02"));
 
 			// the copies are listed with their region
@@ -115,7 +100,7 @@ namespace PELMERIO.Tests
 		public void SpreadPageTakesTheNextPagesBottomAdvertAndAnInnerAdvertWithoutAFile()
 		{
 			MakeIssue();
-			foreach (string f in Written())
+			foreach (string f in Site.Written("81", Name))
 				File.Delete(f);
 			// page 02 is the B side of a spread (top 300.00); page 03's bottom advert sits at its own location (top 200.00)
 			Site.Exec("update tPages set StyleID='04' where MediaID='81' and PageID='02'");

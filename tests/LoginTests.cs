@@ -30,16 +30,14 @@ namespace PELMERIO.Tests
 		{
 			Site.Exec("delete from mUsers where UserID='t_one'");
 			Site.Exec("insert into mUsers (UserID, UserName, Password, CanOutput) values ('t_one', '出力係', 'pw', '1')");
-			var site = new Site();
-			site.Post("MainMenu.aspx", "UserID", "t_one", "Password", "pw");
+			var site = Site.Login("t_one", "pw");
 			Assert.EndsWith("/ASPX/Output/OutputList.aspx", site.Location);
 		}
 
 		[Fact]
 		public void WrongPasswordGoesBackToLogin()
 		{
-			var site = new Site();
-			site.Post("MainMenu.aspx", "UserID", "admin", "Password", "wrong");
+			var site = Site.Login("admin", "wrong");
 			Assert.EndsWith("/ASPX/login.aspx", site.Location);
 		}
 	}

@@ -100,6 +100,21 @@ namespace PELMERIO.Tests
 		public static string ReadSjis(string path) =>
 			File.ReadAllText(path, CodePagesEncodingProvider.Instance.GetEncoding(932));
 
+		// the files that a job on media mid named name writes (triggers, batches, queue requests)
+		public static List<string> Written(string mid, string name)
+		{
+			var files = new List<string>();
+			string text = SystemInfo("SDIGIInfo", "EdiText"), batch = SystemInfo("SDIGIInfo", "EdiBatch");
+			string queue = SystemInfo("BatchJobInfo", "CommandQueuePath").Replace("#ROOT#", SystemInfo("PELMERIOInfo", "SystemRoot"));
+			if (Directory.Exists(text))
+				files.AddRange(Directory.GetDirectories(text, name + "_*").SelectMany(d => Directory.GetFiles(d)));
+			if (Directory.Exists(batch))
+				files.AddRange(Directory.GetFiles(batch, "basis_" + name + "_*"));
+			if (Directory.Exists(queue))
+				files.AddRange(Directory.GetFiles(queue).Where(f => ReadSjis(f).Contains("MediaID=" + mid)));
+			return files;
+		}
+
 		static MySqlConnection Open()
 		{
 			var conn = new MySqlConnection(Db);
