@@ -24,12 +24,6 @@ namespace PELMERIO.Tests
 				"('01',@p0,'2041-03-04','01','01','03','A','003','01',0,'7'),('01',@p0,'2041-03-04','01','01','04','A','004','01',5,'0')", mid);
 		}
 
-		static void Clean(string mid, string name)
-		{
-			foreach (string f in Site.Written(mid, name))
-				File.Delete(f);
-		}
-
 		// the form of BasisListR as a browser posts it, with the boxes of the pages checked
 		static string[] ListForm(string html, string makeMode, params string[] pages)
 		{
@@ -55,7 +49,7 @@ namespace PELMERIO.Tests
 		public void BuildWritesTriggersBatchesAndQueueAndMarksPages()
 		{
 			MakeIssue("41", "台紙41");
-			Clean("41", "台紙41");
+			Site.Clean("41", "台紙41");
 			var site = Site.Admin();
 
 			Assert.Contains("src=\"BasisFindR.aspx?NewsID=01&MediaID=41", site.Get("Basis/BasisFind.aspx?MediaID=41&DateBegin=2041/03/01&DateEnd=2041/03/31"));
@@ -109,7 +103,7 @@ namespace PELMERIO.Tests
 		public void MediaWithLayoutBelowOneIsRefusedAndNothingWritten()
 		{
 			MakeIssue("42", "台紙42");
-			Clean("42", "台紙42");
+			Site.Clean("42", "台紙42");
 			Site.Exec("update mMedia set StageSpacing=0.5 where NewsID='01' and MediaID='42'");
 			var site = Site.Admin();
 			string list = site.Get("Basis/BasisListR.aspx?" + string.Format(Issue, "42"));

@@ -35,8 +35,7 @@ namespace PELMERIO.Tests
 		public void FixedSectionIsCopiedToTheCheckedRegionsWithItsFiles()
 		{
 			MakeIssue();
-			foreach (string f in Site.Written("81", Name))
-				File.Delete(f);
+			Site.Clean("81", Name);
 			var site = Site.Admin();
 
 			Assert.Contains("DuplicateListR.aspx?NewsID=01&amp;MediaID=81&amp;RegionID=01&amp;DateBegin=2081/01/01",
@@ -100,8 +99,7 @@ namespace PELMERIO.Tests
 		public void SpreadPageTakesTheNextPagesBottomAdvertAndAnInnerAdvertWithoutAFile()
 		{
 			MakeIssue();
-			foreach (string f in Site.Written("81", Name))
-				File.Delete(f);
+			Site.Clean("81", Name);
 			// page 02 is the B side of a spread (top 300.00); page 03's bottom advert sits at its own location (top 200.00)
 			Site.Exec("update tPages set StyleID='04' where MediaID='81' and PageID='02'");
 			Site.Exec("insert into tPages (NewsID,MediaID,RegionID,NewsDate,SectionID,EditionID,PageID,ProcessID,GenreID,StyleID,ColorID,Stages,BuildBasis) values " +

@@ -115,6 +115,12 @@ namespace PELMERIO.Tests
 			return files;
 		}
 
+		public static void Clean(string mid, string name)
+		{
+			foreach (string f in Written(mid, name))
+				File.Delete(f);
+		}
+
 		static MySqlConnection Open()
 		{
 			var conn = new MySqlConnection(Db);
